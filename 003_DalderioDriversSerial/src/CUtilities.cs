@@ -1,0 +1,74 @@
+using System;
+using System.Text;
+
+namespace Dalderio.Drivers.Serial
+{
+    public class CUtilities
+    {
+        /// <summary>
+        /// Decodes Length hex characters starting at Offset, two per byte; any character that is
+        /// not hex makes the result null.
+        /// </summary>
+        public static byte[] StringHexToByteArray(byte[] hex, int Offset, int Length)
+        {
+            int Bytes = Length / 2;
+            byte[] res = new byte[Bytes];
+
+            System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding();
+        	try
+        	{
+                for (int i = 0; i < Length; i += 2)
+                {
+                    res[i / 2] = System.Convert.ToByte(ascii.GetString(hex, Offset + i, 2), 16);
+                }
+        	}
+        	catch (Exception)
+        	{
+                return null;
+        	}
+            return res;
+        }
+
+        /// <summary>
+        /// An odd-length string drops its last character: "abc" gives one byte.
+        /// </summary>
+        public static byte[] StringHexToByteArray(string hex)
+        {
+            int Bytes = hex.Length;
+            byte[] res = new byte[Bytes/2];
+
+            try
+            {
+                for (int i = 0; i < Bytes; i += 2)
+                {
+                    res[i / 2] = System.Convert.ToByte(hex.Substring(i, 2), 16);
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Big-endian: "0102" gives 0x0102. More than eight hex characters shift the leading bytes
+        /// out.
+        /// </summary>
+        public static uint StringHexToUint(string hex, int offset, int count)
+        {
+            uint res = 0;
+
+            byte[] res2 = StringHexToByteArray(hex.Substring(offset, count));
+
+            for (int i = 0; i < res2.Length; i++)
+            {
+                res = res << 8;
+                res = res | res2[i];
+            }
+
+            return res;
+        }
+
+    }
+}

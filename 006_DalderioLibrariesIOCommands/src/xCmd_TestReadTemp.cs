@@ -1,0 +1,37 @@
+using System;
+
+namespace Dalderio.Libraries.IOCommands
+{
+  public class XCmd_TestReadTemp : CBaseMessage
+  {
+
+    public XCmd_TestReadTemp()
+      : base(0, DalderioMessageId.CMD_READ_TEMPERATURE)
+    {
+    }
+
+    ushort _Temp;
+
+    public ushort Temperature
+    {
+      get { return _Temp; }
+    }
+
+    public override bool Parse()
+    {
+      if (!base.Parse()) return false;
+      try
+      {
+        // Reads the transmit payload, not the reply.
+        _Temp = GetU16(0);
+      }
+      catch (Exception)
+      {
+        _Temp = 0;
+        return false;
+      }
+      return true;
+    }
+
+  }
+}
