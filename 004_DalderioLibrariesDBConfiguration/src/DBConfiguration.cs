@@ -307,27 +307,27 @@ namespace Dalderio.Libraries.DBConfiguration
 		public bool AdjustData()
 		{
 			bool result = false;
-			if (this.General.Options.Type >= DalderioType.DalderioMax)
+			if (this.General.Options.Type >= DalderioType.DalderioTypeMaxValue)
 			{
 				this.General.Options.Type = DalderioType.DalderioStandard;
 				result = true;
 			}
-			if (this.General.Options.Equip >= DalderioEquipment.EquipMax)
+			if (this.General.Options.Equip >= DalderioEquipment.EquipMaxValue)
 			{
 				this.General.Options.Equip = DalderioEquipment.EquipNone;
 				result = true;
 			}
-			if (this.General.Protocol.Protocol >= DalderioProtocol.ProtocolMax)
+			if (this.General.Protocol.Protocol >= DalderioProtocol.ProtocolMaxValue)
 			{
 				this.General.Protocol.Protocol = DalderioProtocol.ProtocolProteus;
 				result = true;
 			}
-			if (this.General.Protocol.ViaTx >= DalderioViaTx.ViaTxMax)
+			if (this.General.Protocol.ViaTx >= DalderioViaTx.ViaTxMaxValue)
 			{
                 this.General.Protocol.ViaTx = DalderioViaTx.ViaTxDiretta;
                 result = true;
 			}
-			if (this.General.Protocol.FinalEcho >= CassiopeFinalEcho.EchoMax)
+			if (this.General.Protocol.FinalEcho >= CassiopeFinalEcho.EchoMaxValue)
 			{
 				this.General.Protocol.FinalEcho = CassiopeFinalEcho.EchoOff;
 				result = true;
