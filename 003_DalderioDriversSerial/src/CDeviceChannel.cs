@@ -67,7 +67,7 @@ namespace Dalderio.Drivers.Serial
         AutoResetEvent _ReadyForMore = new AutoResetEvent(true);
         AutoResetEvent _ReadyBusy;
 
-        DeviceStatusId _DeviceStatus = DeviceStatusId.NOT_PRESENT;
+        DeviceStatusId _DeviceStatus = DeviceStatusId.Error;
 
         public TraceDelegate TraceCallback;
 
@@ -168,7 +168,7 @@ namespace Dalderio.Drivers.Serial
             // BUSY and gives up.
             if (!_ReadyBusy.WaitOne(_Data.WaitResource))
             {
-                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.BUSY));
+                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Busy));
                 return false;
             }
 
@@ -176,7 +176,7 @@ namespace Dalderio.Drivers.Serial
             {
                 if (!_Port.Open())
                 {
-                    ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.NOT_PRESENT));
+                    ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Error));
                     // Released on every exit path; otherwise later calls would time out as BUSY.
                     _ReadyBusy.Set();
                     return false;
@@ -184,13 +184,13 @@ namespace Dalderio.Drivers.Serial
             }
             catch
             {
-                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.NOT_PRESENT));
+                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Error));
                 _ReadyBusy.Set();
                 return false;
             }
 
             _IsActive = true;
-            ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.INACTIVE));
+            ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Opened));
             _ReadyBusy.Set();
             return true;
         }
@@ -204,7 +204,7 @@ namespace Dalderio.Drivers.Serial
 
             if (!_ReadyBusy.WaitOne(_Data.WaitResource))
             {
-                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.BUSY));
+                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Busy));
                 return false;
             }
 
@@ -214,13 +214,13 @@ namespace Dalderio.Drivers.Serial
             }
             catch
             {
-                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.NOT_PRESENT));
+                ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Error));
                 _ReadyBusy.Set();
                 return false;
             }
 
             _IsActive = false;
-            ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.READY));
+            ((CDeviceDriver)DeviceDriver).RaiseDeviceStatusEvent(this, new DeviceStatusEvents(DeviceStatusId.Closed));
             _ReadyBusy.Set();
             return true;
         }
@@ -264,7 +264,7 @@ namespace Dalderio.Drivers.Serial
             {
                 if ((Length = Write(Buffer, Count)) == Count)
                 {
-                    ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.MessageSent, Buffer));
+                    ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.Tx, Buffer));
                     break;
                 }
             }
@@ -310,7 +310,7 @@ namespace Dalderio.Drivers.Serial
                 }
                 else
                 {
-                    ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.MessageSent, TxBuffer));
+                    ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.Tx, TxBuffer));
 
                     // The reply is polled every 10 ms, so 2000 ms gives 200 polls.
                     for (int RxWait = 0; RxWait < TimeOutMseconds / 10; RxWait++)
@@ -334,7 +334,7 @@ namespace Dalderio.Drivers.Serial
                             // Skips '<' and leaves out the '>', so for "<a1b2c3>" it decodes
                             // "a1b2c3" into three bytes, the last of them the CRC.
                             RxBuffer = CUtilities.StringHexToByteArray(RxBufferBuffer, 1, RxBufferBuffer.Length - 2);
-                            ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.MessageReceived, RxBuffer));
+                            ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.Rx, RxBuffer));
                             break;
                         }
                     }

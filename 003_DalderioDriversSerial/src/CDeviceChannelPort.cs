@@ -64,7 +64,7 @@ namespace Dalderio.Drivers.Serial
                 // are never stored as a reply.
                 if (Msg.StartsWith("<!"))
                 {
-                    AsyncMessageEvents Events = new AsyncMessageEvents(AsyncMessageId.MessageReceived, buffer);
+                    AsyncMessageEvents Events = new AsyncMessageEvents(AsyncMessageId.Info, buffer);
                     _Device.RaiseAsyncEvent(Channel, Events);
                     Channel.Trace(ViewWhat.RxInfo, buffer, false);
                 }
