@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using Dalderio.Libraries.DBFactory;
 
+// Windows Forms under Mono (fontconfig) crashes when controls are built on several threads at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FactoryManager.Tests
 {
     /// <summary>Factory data with known values, and a fresh folder for files.</summary>

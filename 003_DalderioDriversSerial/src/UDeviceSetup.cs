@@ -27,7 +27,8 @@ namespace Dalderio.Drivers.Serial
 
             TableLayoutPanel Table = new TableLayoutPanel();
             Table.ColumnCount = 2;
-            Table.Dock = DockStyle.Fill;
+            Table.Dock = DockStyle.Top;
+            Table.AutoSize = true;
             AddRow(Table, "Porta", _PortName);
             AddRow(Table, "Velocità (baud)", _Baudrate);
             AddRow(Table, "Tentativi TX", _TxRetries);

@@ -5,12 +5,8 @@ using System.IO;
 
 using System.Windows.Forms;
 using Dalderio.Tools.FactoryManager;
-using Dalderio.Tools.Language;
 
 using Dalderio.Common;
-
-using Dalderio.Libraries.Common.Files;
-using Dalderio.Libraries.Common.Strings;
 
 using Dalderio.Libraries.DBFactory;
 
@@ -39,8 +35,9 @@ namespace FactoryManager
 
             // Without this a console launch would print nothing, since a Windows Forms process has
             // no console of its own; the result of the call is ignored, so a start from the shell
-            // still runs with output discarded.
-            AttachConsole(ATTACH_PARENT_PROCESS);
+            // still runs with output discarded, and so does a start where the call itself fails
+            // (no kernel32.dll under Mono).
+            try { AttachConsole(ATTACH_PARENT_PROCESS); } catch { }
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

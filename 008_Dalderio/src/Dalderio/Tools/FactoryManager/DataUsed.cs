@@ -1,11 +1,4 @@
-using Dalderio.Tools.Language;
-
 using Dalderio.Common;
-
-using Dalderio.Libraries.Common.Files;
-using Dalderio.Libraries.Common.Strings;
-using Dalderio.Libraries.Common.INI;
-using Dalderio.Libraries.Common.XML;
 
 using Dalderio.Libraries.DBConfiguration;
 using Dalderio.Libraries.DBFactory;
