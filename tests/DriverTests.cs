@@ -17,16 +17,6 @@ namespace FactoryManager.Tests
             return (CDeviceChannel)driver.Channel[0];
         }
 
-        static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control inner in All(child))
-                    yield return inner;
-            }
-        }
-
         [Fact]
         public void ReplyFramesPassTheCrcCheckOnlyWhenIntact()
         {
@@ -73,8 +63,8 @@ namespace FactoryManager.Tests
             CDeviceDriver driver = new CDeviceDriver(0, "Seriale");
             CDeviceChannelData data = Channel(driver).Data;
             UDeviceSetup setup = (UDeviceSetup)driver.SetupControls.Single();
-            ComboBox port = All(setup).OfType<ComboBox>().Single();
-            NumericUpDown[] numbers = All(setup).OfType<NumericUpDown>().ToArray();
+            ComboBox port = Samples.All(setup).OfType<ComboBox>().Single();
+            NumericUpDown[] numbers = Samples.All(setup).OfType<NumericUpDown>().ToArray();
 
             port.Text = "/dev/ttyUSB0";
             numbers[0].Value = 9600;
@@ -100,8 +90,8 @@ namespace FactoryManager.Tests
             CDeviceDriver driver = new CDeviceDriver(0, "Seriale");
             CDeviceChannel channel = Channel(driver);
             UDeviceTrace trace = (UDeviceTrace)driver.TraceControls.Single();
-            ComboBox mode = All(trace).OfType<ComboBox>().Single();
-            ListBox lines = All(trace).OfType<ListBox>().Single();
+            ComboBox mode = Samples.All(trace).OfType<ComboBox>().Single();
+            ListBox lines = Samples.All(trace).OfType<ListBox>().Single();
 
             channel.Trace(ViewWhat.TxMsg, "<0f00a1>", false);
             channel.Trace(ViewWhat.RxMsg, "<AB>", true);

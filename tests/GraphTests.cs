@@ -11,24 +11,14 @@ namespace FactoryManager.Tests
 {
     public class GraphTests
     {
-        static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control inner in All(child))
-                    yield return inner;
-            }
-        }
-
         [Fact]
         public void EachTableDrawsItsSeries()
         {
             DBFactory db = Samples.Factory();
             using (FormGraphicData form = new FormGraphicData(db))
             {
-                TreeView tree = All(form).OfType<TreeView>().Single();
-                Chart chart = All(form).OfType<Chart>().Single();
+                TreeView tree = Samples.All(form).OfType<TreeView>().Single();
+                Chart chart = Samples.All(form).OfType<Chart>().Single();
                 Func<string[]> names = () => chart.Series.Select(s => s.Name).ToArray();
                 Func<int, double[]> values = i => chart.Series[i].Points.Select(p => p.YValues[0]).ToArray();
                 TreeNode deviations = tree.Nodes[1].Nodes["Deviazioni"];

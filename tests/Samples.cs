@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using Dalderio.Libraries.DBFactory;
 
 // Windows Forms under Mono (fontconfig) crashes when controls are built on several threads at once.
@@ -7,7 +9,7 @@ using Dalderio.Libraries.DBFactory;
 
 namespace FactoryManager.Tests
 {
-    /// <summary>Factory data with known values, and a fresh folder for files.</summary>
+    /// <summary>Factory data with known values, a fresh folder for files, the controls of a window.</summary>
     static class Samples
     {
         public static DBFactory Factory()
@@ -42,6 +44,16 @@ namespace FactoryManager.Tests
             string dir = Path.Combine(Path.GetTempPath(), "fm-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        public static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                    yield return inner;
+            }
         }
     }
 }
