@@ -36,7 +36,9 @@ namespace FactoryManager.Tests
             Assert.Equal(new byte[] { 0x37, 0x00, 0x0A }, CUtilities.StringHexToByteArray(Encoding.ASCII.GetBytes("<37000a>"), 1, 6));
             Assert.Null(CUtilities.StringHexToByteArray(Encoding.ASCII.GetBytes("<37g0>"), 1, 4));
             Assert.Null(CUtilities.StringHexToByteArray("3x"));
+            Assert.Equal(new byte[] { 0xAB }, CUtilities.StringHexToByteArray("ABC"));
             Assert.Equal(0x0102u, CUtilities.StringHexToUint("xx0102", 2, 4));
+            Assert.Equal(0u, CUtilities.StringHexToUint("3x", 0, 2));
         }
 
         [Fact]

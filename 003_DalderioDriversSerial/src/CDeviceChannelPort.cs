@@ -16,7 +16,7 @@ namespace Dalderio.Drivers.Serial
         System.IO.Ports.SerialPort _SerialPort;
 
         string LastRxMsg;
-        string LastTxMsg;
+        string LastTxMsg = "";
 
         public CDeviceChannelPort(CDeviceDriver DeviceInstance, CDeviceChannel ChannelInstance)
         {
@@ -68,11 +68,11 @@ namespace Dalderio.Drivers.Serial
                     _Device.RaiseAsyncEvent(Channel, Events);
                     Channel.Trace(ViewWhat.RxInfo, buffer, false);
                 }
-                else if (Msg.StartsWith(LastTxMsg.Substring(0, 3)) || Msg.StartsWith("<AA"))
+                else if (Msg.StartsWith(LastTxMsg.Substring(0, Math.Min(3, LastTxMsg.Length))) || Msg.StartsWith("<AA"))
                 {
                     LastRxMsg = Msg;
                 }
-                else if (Msg.ToUpper().StartsWith(LastTxMsg.ToUpper().Substring(0, 3)))
+                else if (Msg.ToUpper().StartsWith(LastTxMsg.ToUpper().Substring(0, Math.Min(3, LastTxMsg.Length))))
                 {
                     LastRxMsg = Msg.ToUpper();
                 }
@@ -240,6 +240,7 @@ namespace Dalderio.Drivers.Serial
             try
             {
                 LastRxMsg = null;
+                LastTxMsg = System.Text.Encoding.ASCII.GetString(buffer, offset, count);
                 _SerialPort.Write(buffer, offset, count);
                 return count;
             }

@@ -39,7 +39,7 @@ namespace Dalderio.Drivers.Serial
 
             try
             {
-                for (int i = 0; i < Bytes; i += 2)
+                for (int i = 0; i + 1 < Bytes; i += 2)
                 {
                     res[i / 2] = System.Convert.ToByte(hex.Substring(i, 2), 16);
                 }
@@ -53,7 +53,7 @@ namespace Dalderio.Drivers.Serial
 
         /// <summary>
         /// Big-endian: "0102" gives 0x0102. More than eight hex characters shift the leading bytes
-        /// out.
+        /// out, and text that is not hex gives 0.
         /// </summary>
         public static uint StringHexToUint(string hex, int offset, int count)
         {
@@ -61,7 +61,7 @@ namespace Dalderio.Drivers.Serial
 
             byte[] res2 = StringHexToByteArray(hex.Substring(offset, count));
 
-            for (int i = 0; i < res2.Length; i++)
+            for (int i = 0; res2 != null && i < res2.Length; i++)
             {
                 res = res << 8;
                 res = res | res2[i];
