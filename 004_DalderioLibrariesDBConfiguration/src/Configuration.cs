@@ -882,9 +882,8 @@ public class DBC_GeneralConfigIpPorts : IDataSection, ICloneable
 
             Array.Clear(encryptionKey, 0, encryptionKey.Length);
             // The key text is hex. It is left-padded with '0' to 16 digits, so "ABC" becomes
-            // "0000000000000ABC", which is 8 bytes. Because this array replaces the one cleared
-            // above, the number of bytes copied into the block follows the length of the converted
-            // key.
+            // "0000000000000ABC", which is 8 bytes. Only the first 8 bytes go into the block, so
+            // digits past the sixteenth are dropped.
             encryptionKey = Dalderio.Common.Utilities.StringHexToByteArray(EncryptionKey.PadLeft(16, '0'));
             
             // build message
@@ -898,8 +897,8 @@ public class DBC_GeneralConfigIpPorts : IDataSection, ICloneable
             Block[i++] = (byte)((KeepAliveTimeout & 0xFF00) >> 8);
             Array.Copy(smsPhoneNumber, 0, Block, i, smsPhoneNumber.Length);
             i += smsPhoneNumber.Length;
-            Array.Copy(encryptionKey, 0, Block, i, encryptionKey.Length);
-            i += encryptionKey.Length;
+            Array.Copy(encryptionKey, 0, Block, i, 8);
+            i += 8;
             // The 8 trailing bytes are always sent as zero. Values read into spare are not written
             // back.
             Block[i++] = 0;

@@ -29,6 +29,7 @@ namespace Dalderio.Libraries.DBConfiguration
         public void Clear()
         {
             this._Net = new List<DBC_Net>(MAX_NET);
+            this.netId = 1;
         }
 
         public DBC_Net Add()
@@ -130,6 +131,8 @@ namespace Dalderio.Libraries.DBConfiguration
 
         public DBC_SubNet AddSubNet()
         {
+            if (this.SubNet.Count >= this._SubNetLimit)
+                return null;
             DBC_SubNet item = new DBC_SubNet(this, this.subnetId++);
             this.SubNet.Add(item);
             return item;
@@ -137,6 +140,8 @@ namespace Dalderio.Libraries.DBConfiguration
 
         public DBC_SubNet AddSubNet(string name, int code)
         {
+            if (this.SubNet.Count >= this._SubNetLimit)
+                return null;
             DBC_SubNet subNet = new DBC_SubNet(this, this.subnetId++);
             this.SubNet.Add(subNet);
             if ((name != null) && (name.Length > 0))
@@ -197,6 +202,7 @@ namespace Dalderio.Libraries.DBConfiguration
 			this._Password = string.Empty;
 			this._Info = string.Empty;
 			this.SubNet = new List<DBC_SubNet>(this._SubNetLimit);
+			this.subnetId = 1;
         }
         #region IDataSection Members
 

@@ -121,7 +121,7 @@ namespace Dalderio.Libraries.DBConfiguration
             bool result = true;
             MemoryStream streamMem = new MemoryStream();
             BinaryFormatter formatter = new BinaryFormatter();
-            using (FileStream stream = new FileStream(filename, FileMode.OpenOrCreate))
+            using (FileStream stream = new FileStream(filename, FileMode.Create))
             {
                 try
                 {
@@ -182,7 +182,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     subnet.NameCode.Name = Encrypt(subnet.NameCode.Name);
                 }
             }
-            using (FileStream stream = new FileStream(filename, FileMode.OpenOrCreate))
+            using (FileStream stream = new FileStream(filename, FileMode.Create))
             {
                 try
                 {
@@ -255,7 +255,7 @@ namespace Dalderio.Libraries.DBConfiguration
             MemoryStream streamMem = new MemoryStream();
             BinaryFormatter formatter = new BinaryFormatter();
 
-            using (FileStream stream = new FileStream(filename, FileMode.OpenOrCreate))
+            using (FileStream stream = new FileStream(filename, FileMode.Create))
             {
                 try
                 {

@@ -139,7 +139,12 @@ namespace Dalderio.Libraries.DBConfiguration
 
         public object Clone()
         {
-            return this.MemberwiseClone();
+            DBC_Centralina clone = (DBC_Centralina)this.MemberwiseClone();
+            clone.Options = (DBC_CentralinaOptions)Options.Clone();
+            clone.Remotes = new DBC_Remote[Remotes.Length];
+            for (int ix = 0; ix < Remotes.Length; ix++)
+                clone.Remotes[ix] = (DBC_Remote)Remotes[ix].Clone();
+            return clone;
         }
 
     }

@@ -72,9 +72,8 @@ namespace Dalderio.Libraries.DBConfiguration
         }
 
         /// <summary>
-        /// Reads responses by position: entry 0 must be the protocol section and entry 1 the
-        /// options section. Entries after index 1 are not read here, and a list shorter than two
-        /// entries throws from ElementAt.
+        /// Reads responses by position, in MsgDataGet order: protocol, options, net 0, net 1,
+        /// spare data. A list shorter than five entries throws from ElementAt.
         /// </summary>
         public bool RspDataSet(List<byte[]> list)
         {
@@ -90,6 +89,21 @@ namespace Dalderio.Libraries.DBConfiguration
             index = 1;
             buff = list.ElementAt(index);
             result = Options.RspDataSet(buff);
+            if (!result) return result;
+
+            index = 2;
+            buff = list.ElementAt(index);
+            result = AecNet[0].RspDataSet(buff);
+            if (!result) return result;
+
+            index = 3;
+            buff = list.ElementAt(index);
+            result = AecNet[1].RspDataSet(buff);
+            if (!result) return result;
+
+            index = 4;
+            buff = list.ElementAt(index);
+            result = SpareData.RspDataSet(buff);
             if (!result) return result;
 
             return result;

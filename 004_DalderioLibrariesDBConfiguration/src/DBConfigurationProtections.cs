@@ -73,7 +73,11 @@ namespace Dalderio.Libraries.DBConfiguration
 
         public object Clone()
         {
-            return this.MemberwiseClone();
+            DBC_Protections clone = (DBC_Protections)this.MemberwiseClone();
+            clone.Password = new DBC_Password[Password.Length];
+            for (int ix = 0; ix < Password.Length; ix++)
+                clone.Password[ix] = (DBC_Password)Password[ix].Clone();
+            return clone;
         }
 
     }
@@ -120,8 +124,10 @@ namespace Dalderio.Libraries.DBConfiguration
             msg[ix++] = (byte)DatabaseSectionId.Password;
             msg[ix++] = (byte)Id;
             Array.Clear(msg, 2, 16);
-            // Passwords longer than 16 characters are cut to 16; the remaining bytes stay zero.
-            Array.Copy(ascii.GetBytes(Password), 0, msg, 2, Password.Length > 16 ? 16 : Password.Length);
+            // Passwords longer than 16 characters are cut to 16; the remaining bytes stay zero. A
+            // disabled slot is sent as an empty field, which reads back as disabled.
+            if (Enabled)
+                Array.Copy(ascii.GetBytes(Password), 0, msg, 2, Password.Length > 16 ? 16 : Password.Length);
 
             return msg;
         }

@@ -85,14 +85,14 @@ namespace Dalderio.Libraries.DBConfiguration
       int i;
       byte[] buff = null;
       bool check = true;
-      // After a failed line the loop breaks with i still pointing at that reply, so the flags
-      // below are read from the wrong positions.
+      // A failed line stops the read, so the flags below are never read from the wrong
+      // positions.
       for (i = 0; i < Line.Length; i++)
       {
         buff = list.ElementAt(i);
         check = Line[i].RspDataSet(buff); 
         if (!check)
-          break;        
+          return check;        
       }
       // When every line succeeds, i is 16 here, so the AC line reads index 16, battery 17 and
       // panic 18.

@@ -72,13 +72,14 @@ namespace Dalderio.Libraries.DBConfiguration
 
     /// <summary>
     /// Expects 52 replies in MsgDataGet order. Each group is read at its own fixed offset, so a
-    /// failure only stops the rest of that group. Only the result of the strip group is returned.
+    /// failure only stops the rest of that group. The result is false if any group failed.
     /// </summary>
     public bool RspDataSet(List<byte[]> list)
     {
       int i;
       byte[] buff = null;
       bool check = true;
+      bool result = true;
       for (i = 0; i < Rep.Length; i++)
       {
         buff = list.ElementAt(i);
@@ -86,6 +87,7 @@ namespace Dalderio.Libraries.DBConfiguration
         if (!check)
           break;        
       }
+      result &= check;
       for (i = 0; i < Mono.Length; i++)
       {
         buff = list.ElementAt(i + Rep.Length);
@@ -93,6 +95,7 @@ namespace Dalderio.Libraries.DBConfiguration
         if (!check)
           break;        
       }
+      result &= check;
       for (i = 0; i < Bidi.Length; i++)
       {
         buff = list.ElementAt(i + Rep.Length + Mono.Length);
@@ -100,6 +103,7 @@ namespace Dalderio.Libraries.DBConfiguration
         if (!check)
           break;        
       }
+      result &= check;
       for (i = 0; i < Strip.Length; i++)
       {
         buff = list.ElementAt(i + Rep.Length + Mono.Length + Bidi.Length);
@@ -107,7 +111,7 @@ namespace Dalderio.Libraries.DBConfiguration
         if (!check)
           break;        
       }
-      return check;
+      return result && check;
     }
 
     #endregion
@@ -547,16 +551,14 @@ namespace Dalderio.Libraries.DBConfiguration
       msg[iMsg++] = (byte)Id;
       if (Enabled)
       {
-        // The cast to UInt16 keeps only the low 16 bits of StripCode, so bytes 3 and 4 of each
-        // copy are always 0.
-        msg[iMsg++] = (byte)((UInt16)StripCode & 0xFF);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF00) >> 8);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF0000) >> 16);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF000000) >> 24);
-        msg[iMsg++] = (byte)((UInt16)StripCode & 0xFF);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF00) >> 8);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF0000) >> 16);
-        msg[iMsg++] = (byte)(((UInt16)StripCode & 0xFF000000) >> 24);
+        msg[iMsg++] = (byte)((UInt32)StripCode & 0xFF);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF00) >> 8);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF0000) >> 16);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF000000) >> 24);
+        msg[iMsg++] = (byte)((UInt32)StripCode & 0xFF);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF00) >> 8);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF0000) >> 16);
+        msg[iMsg++] = (byte)(((UInt32)StripCode & 0xFF000000) >> 24);
         // InputLine is 1-based here and 0 means none. The device gets the value 0-based, with 0xFF
         // meaning none. For example, input 1 is sent as 0 and input 0 as 0xFF.
         msg[iMsg++] = (byte)((InputLine == 0 ? 0xFF : (InputLine - 1)));
