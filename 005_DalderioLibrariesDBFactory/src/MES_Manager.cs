@@ -206,9 +206,7 @@ namespace Dalderio.Libraries.DBFactory
 
 			BinaryFormatter bnFormatter = new BinaryFormatter();
 
-			// OpenOrCreate does not truncate, so saving a shorter image over a longer file leaves
-			// old bytes at the end.
-			using (System.IO.FileStream fileWriter = new System.IO.FileStream(filename, System.IO.FileMode.OpenOrCreate))
+			using (System.IO.FileStream fileWriter = new System.IO.FileStream(filename, System.IO.FileMode.Create))
 			{
 				try
 				{
