@@ -11,6 +11,7 @@ namespace Dalderio.Libraries.IOCommands
       : base(buffer.Length, DalderioMessageId.CMD_TEST_DATABASE_SECTION)
     {
       TxData = buffer;
+      _DataBuffer = buffer;
     }
 
     #region public

@@ -12,6 +12,7 @@ namespace Dalderio.Libraries.IOCommands
       : base(buffer.Length, DalderioMessageId.CMD_SAVE_DATABASE_SECTION)
     {
       TxData = buffer;
+      _DataBuffer = buffer;
     }
 
     #region Public

@@ -12,6 +12,7 @@ namespace Dalderio.Libraries.IOCommands
       : base(buffer.Length, DalderioMessageId.CMD_TEST_RADIO_PARAMS)
     {
       TxData = buffer;
+      _DataBuffer = buffer;
     }
 
     #region public

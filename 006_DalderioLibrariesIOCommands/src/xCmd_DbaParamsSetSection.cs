@@ -10,6 +10,7 @@ namespace Dalderio.Libraries.IOCommands
       : base(buffer.Length, DalderioMessageId.CMD_SAVE_RADIO_PARAMS)
     {
       TxData = buffer;
+      _DataBuffer = buffer;
     }
 
     byte[] _DataBuffer;

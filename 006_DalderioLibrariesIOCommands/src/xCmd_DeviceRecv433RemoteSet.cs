@@ -103,9 +103,8 @@ namespace Dalderio.Libraries.IOCommands
     {
       set
       {
-        // Names shorter than 8 are padded with NULs; a longer name runs past the 8 bytes into the
-        // CRC position.
-        SetSTR(10, value.PadRight(8, '\0'));
+        // Names shorter than 8 are padded with NULs; a longer name is cut to 8.
+        SetSTR(10, value.PadRight(8, '\0').Substring(0, 8));
       }
     }
 

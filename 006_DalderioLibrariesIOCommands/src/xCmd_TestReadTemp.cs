@@ -22,8 +22,7 @@ namespace Dalderio.Libraries.IOCommands
       if (!base.Parse()) return false;
       try
       {
-        // Reads the transmit payload, not the reply.
-        _Temp = GetU16(0);
+        _Temp = BitConverter.ToUInt16(RxData, 0);
       }
       catch (Exception)
       {

@@ -19,14 +19,12 @@ namespace Dalderio.Libraries.IOCommands
     }
 
     ushort[] _Levels = new ushort[11];
-    ushort[] _Level = new ushort[11];
 
     public UInt16[] Level
     {
-      get { return _Level; }
+      get { return _Levels; }
       set
       {
-        // The getter returns a different array, so it does not show the levels set here.
         _Levels = value;
         for (int i = 0; i < _Levels.Length; i++)
         {

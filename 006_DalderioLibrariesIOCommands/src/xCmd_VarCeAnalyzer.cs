@@ -25,7 +25,8 @@ namespace Dalderio.Libraries.IOCommands
     }
 
     /// <summary>
-    /// Defaults to 100, the size of the data array; Parse reads that many words.
+    /// Defaults to 100, the size of the data array; Parse reads that many words, and more points
+    /// make the array grow.
     /// </summary>
     byte _Points = 100;
     public byte VarCePoints
@@ -33,6 +34,7 @@ namespace Dalderio.Libraries.IOCommands
       set
       {
         _Points = value;
+        if (_Data.Length < value) _Data = new UInt16[value];
         SetU8(4, value);
       }
     }
