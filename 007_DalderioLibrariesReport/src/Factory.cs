@@ -40,21 +40,26 @@ namespace Dalderio.Libraries.Report
         /// </summary>
         public bool MakeReport(DBFactory data)
         {
-            // Encoding.Default is the system ANSI code page. Non-ASCII characters such as "°" are
-            // therefore written in that code page.
-            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.Default);
-            HTML_Head();
-            TABLE_Title();
-            TABLE_GeneralData(data);
-            TABLE_TxRx(data);
-            TABLE_Watt(data);
-            TABLE_PowE(data);
-            TABLE_PowD(data);
-            TABLE_PowR(data);
-            TABLE_Temp(data);
-            TABLE_FreqF0(data);
-            HTML_Tail();
-            sw.Close();
+            // The page declares ISO-8859-1, so non-ASCII characters such as "°" are written in it.
+            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+            try
+            {
+                HTML_Head();
+                TABLE_Title();
+                TABLE_GeneralData(data);
+                TABLE_TxRx(data);
+                TABLE_Watt(data);
+                TABLE_PowE(data);
+                TABLE_PowD(data);
+                TABLE_PowR(data);
+                TABLE_Temp(data);
+                TABLE_FreqF0(data);
+                HTML_Tail();
+            }
+            finally
+            {
+                sw.Close();
+            }
             return true;
         }
 
@@ -63,7 +68,6 @@ namespace Dalderio.Libraries.Report
             sw.WriteLine("<!DOCTYPE html PUBLIC \"-//W3C//DTD HTML 4.01//EN\" \"http://www.w3.org/TR/html4/strict.dtd\">");
             sw.WriteLine("<html>");
             sw.WriteLine("<head>");
-            // The page declares ISO-8859-1, whatever encoding the writer actually uses.
             sw.WriteLine("<meta content=\"text/html; charset=ISO-8859-1\"");
             sw.WriteLine("http-equiv=\"content-type\">");
             sw.WriteLine("<title>");

@@ -110,14 +110,20 @@ namespace Dalderio.Libraries.Report
             {
                 _Filename = filename;
             }
-            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.Default);
-            HTML_Head();
-            TABLE_Title();
-            TABLE_GeneralData();
-            TABLE_RadioConfigData();
-            TABLE_ExecutionTest();
-            HTML_Tail();
-            sw.Close();
+            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+            try
+            {
+                HTML_Head();
+                TABLE_Title();
+                TABLE_GeneralData();
+                TABLE_RadioConfigData();
+                TABLE_ExecutionTest();
+                HTML_Tail();
+            }
+            finally
+            {
+                sw.Close();
+            }
             return true;
         }
 
