@@ -200,6 +200,9 @@ namespace FactoryManager.Tests
             config.Radio.Chan[1].DelayRep = 1200;
             config.Radio.Options.TxDelay = 4;
             config.Outputs.Line[3].Type = OutputType.EnableRep;
+            config.Rep.Strip[2].Set(true, 0x12345, 3);
+            config.General.AecNet[1].NetName = "Rete Sud";
+            config.General.SpareData.DelayRip[1] = 700;
 
             DBConfiguration copy = new DBConfiguration();
             RoundTrip(config.ListTargetData, copy.ListTargetData);
@@ -207,6 +210,18 @@ namespace FactoryManager.Tests
             Assert.Equal(169400000u, copy.Radio.Chan[0].FreqRx);
             Assert.Equal(1200, copy.Radio.Chan[1].DelayRep);
             Assert.Equal(4, copy.Radio.Options.TxDelay);
+            Assert.Equal(0x12345, copy.Rep.Strip[2].StripCode);
+            // A disabled password slot stays disabled on the board.
+            Assert.False(copy.Protections.Password[0].Enabled);
+
+            // The lists are read back by position, and a wrong reply in any group fails the read.
+            DBConfiguration other = new DBConfiguration();
+            Assert.True(other.General.RspDataSet(config.General.MsgDataSet()));
+            Assert.Equal("Rete Sud", other.General.AecNet[1].NetName);
+            Assert.Equal(700, other.General.SpareData.DelayRip[1]);
+            List<byte[]> replies = config.Rep.MsgDataSet();
+            replies[4] = replies[0];
+            Assert.False(other.Rep.RspDataSet(replies));
         }
     }
 
@@ -221,12 +236,28 @@ namespace FactoryManager.Tests
         [Fact]
         public void FrameHoldsIdLengthPayloadAndCrc()
         {
-            XCmd_DbaParamsSetSection cmd = new XCmd_DbaParamsSetSection(new byte[] { 0x04, 0x02, 0xFE });
+            byte[] section = new byte[] { 0x04, 0x02, 0xFE };
+            XCmd_DbaParamsSetSection cmd = new XCmd_DbaParamsSetSection(section);
 
             byte[] frame = cmd.TxDataBuffer;
             Assert.Equal(new byte[] { 0x44, 3, 0x04, 0x02, 0xFE }, frame.Take(5));
             Assert.Equal(crc8.calc_crc(frame, 5), frame[5]);
-            Assert.Equal(new byte[] { 0x04, 0x02, 0xFE }, cmd.TxData);
+            Assert.Equal(section, cmd.TxData);
+            Assert.Equal(section, cmd.DataBuffer);
+            Assert.Equal(section, new XCmd_DbaGlobalSetSection(section).DataBuffer);
+            Assert.Equal(section, new XCmd_DbaParamsChkSection(section).DataBuffer);
+        }
+
+        [Fact]
+        public void ALongRemoteNameIsCutToItsEightBytes()
+        {
+            xCmd_DeviceRecv433RemoteSet cmd = new xCmd_DeviceRecv433RemoteSet();
+            cmd.Name = "Telecomando";
+
+            byte[] frame = cmd.TxDataBuffer;
+            Assert.Equal(21, frame.Length);
+            Assert.Equal("Telecoma", Encoding.ASCII.GetString(frame, 12, 8));
+            Assert.Equal(crc8.calc_crc(frame, 20), frame[20]);
         }
 
         static byte[] Reply(params byte[] body)
@@ -263,6 +294,16 @@ namespace FactoryManager.Tests
             Assert.Equal(12, rtc.Month);
             Assert.Equal(2026, rtc.Year);
             Assert.Equal(1, rtc.DayOfWeek);
+        }
+
+        [Fact]
+        public void TemperatureReplyIsDecoded()
+        {
+            XCmd_TestReadTemp temp = new XCmd_TestReadTemp();
+            temp.RxDataBuffer = Reply(0x0E, 2, 0x2C, 0x01);
+
+            Assert.True(temp.Parse());
+            Assert.Equal(300, temp.Temperature);
         }
 
         [Fact]

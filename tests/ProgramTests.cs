@@ -18,12 +18,13 @@ namespace FactoryManager.Tests
         [Fact]
         public void EveryListedFormGivesItsValue()
         {
-            Arguments arg = new Arguments(new[] { "-com", "COM4", "--dir=dati", "/set:\"Test-:-work\"", "-verbose", "-get", "a.dat", "-get", "b.dat" });
+            Arguments arg = new Arguments(new[] { "-com", "COM4", "--dir=dati", "/set:\"Test-:-work\"", "-log", "C:\\dati\\log.txt", "-verbose", "-get", "a.dat", "-get", "b.dat" });
 
             Assert.Equal("COM4", arg["com"]);
             Assert.Equal("COM4", arg["COM"]);
             Assert.Equal("dati", arg["dir"]);
             Assert.Equal("Test-:-work", arg["set"]);
+            Assert.Equal("C:\\dati\\log.txt", arg["log"]);
             Assert.Equal("true", arg["verbose"]);
             Assert.Equal("a.dat", arg["get"]);
             Assert.Null(arg["port"]);
@@ -100,13 +101,20 @@ namespace FactoryManager.Tests
             DataUsed data = new DataUsed();
             data.DB_Factory = Samples.Factory();
 
-            FactoryProcedure.File_SaveFactoryData(data, file);
+            Assert.Equal(DialogResult.OK, FactoryProcedure.File_SaveFactoryData(data, file));
 
             Assert.Contains("SN-0042", File.ReadAllText(Path.ChangeExtension(file, ".html")));
             DataUsed other = new DataUsed();
             Assert.Equal(DialogResult.OK, FactoryProcedure.File_ReadFactoryData(other, file));
             Assert.Equal("BRD-7", other.DB_Factory.Target.BoardSerialNumber);
             Assert.Equal(data.DB_Factory.PowE.PowE[3].Value, other.DB_Factory.PowE.PowE[3].Value);
+        }
+
+        [Fact]
+        public void AFileThatCannotBeWrittenIsNotReportedAsSaved()
+        {
+            // The device accepts the open and refuses every write (no space left).
+            Assert.Equal(DialogResult.Cancel, FactoryProcedure.Execute_FileSaveFactoryData("/dev/full", Samples.Factory()));
         }
     }
 

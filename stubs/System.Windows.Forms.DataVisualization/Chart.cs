@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    public enum SeriesChartType { FastLine, Line, RangeColumn }
+    public enum SeriesChartType { FastLine, Line, Column }
 
     public enum MarkerStyle { None, Circle }
 

@@ -87,7 +87,7 @@ namespace FactoryManager
             {
                 System.Console.WriteLine("WELCOME TO Dalderio Factory Manager !!!");
 
-                if (FactoryProcedure.Execute_ApplicationInit(ComToUse) == DialogResult.OK)
+                if ((Result = FactoryProcedure.Execute_ApplicationInit(ComToUse)) == DialogResult.OK)
                 {
                     switch (IoAction)
                     {

@@ -13,9 +13,9 @@ namespace Dalderio.Tools.FactoryManager
 		public Arguments(string[] Args)
 		{
 			Parameters = new StringDictionary();
-			// The pattern splits off a leading "-", "--" or "/" and then the first "=" or ":", so
-			// "/a:b" gives ["", "a", "b"] and a bare value gives one part.
-			Regex Spliter = new Regex(@"^-{1,2}|^/|=|:",RegexOptions.IgnoreCase | RegexOptions.Compiled);
+			// The pattern splits off a leading "-", "--" or "/" and then the first "=" or ":" of that
+			// switch, so "/a:b" gives ["", "a", "b"] and a bare value such as "C:\x" gives one part.
+			Regex Spliter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
 			// The lazy group with optional quotes on both ends strips one quote from each end, so
 			// "'x'" becomes x, and a lone opening quote is dropped as well.

@@ -220,7 +220,7 @@ namespace Dalderio.Tools.FactoryManager
         {
             DialogResult RetVal = DialogResult.OK;
             
-            NewDatabase.SaveData(NewDatabase, Filename);
+            if (!NewDatabase.SaveData(NewDatabase, Filename)) RetVal = DialogResult.Cancel;
             return RetVal;
         }
 
@@ -273,6 +273,7 @@ namespace Dalderio.Tools.FactoryManager
                 string strPath = Path.Combine(strDirectory, strFileName);
                 Factory MyFactori = new Factory(strPath);
                 MyFactori.MakeReport(Data.DB_Factory);
+                return DialogResult.OK;
             }
             return DialogResult.Cancel;
         }

@@ -159,7 +159,7 @@ namespace Dalderio.Tools.FactoryManager
 			// Each radio button carries the chart type it applies, and radioButton_CheckedChanged
 			// casts the Tag back to that type.
 			radioButton1.Tag = SeriesChartType.Line;
-			radioButton2.Tag = SeriesChartType.RangeColumn;
+			radioButton2.Tag = SeriesChartType.Column;
 				
 			radioButton1.CheckedChanged += radioButton_CheckedChanged;
 			radioButton2.CheckedChanged += radioButton_CheckedChanged;
