@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Windows.Forms;
 
 namespace Dalderio.Common
 {
@@ -48,8 +47,7 @@ namespace Dalderio.Common
         public static string ByteArrayToStringHex(byte[] buff, int offset, int length)
         {
             // BitConverter yields "0A-1B"; removing dashes gives "0A1B".
-            string hex = BitConverter.ToString(buff, offset, length).Replace("-", "");
-            return hex;
+            return BitConverter.ToString(buff, offset, length).Replace("-", "");
         }
 
 
