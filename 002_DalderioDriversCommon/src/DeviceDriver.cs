@@ -64,12 +64,12 @@ namespace Dalderio.Drivers.Common
     }
 
     //---------------------------
+    /// <summary>
+    /// Event data for transfer progress. Only the Buffer constructor sets EventBuffer, and it
+    /// leaves EventData at -1; the other two constructors leave EventBuffer null.
+    /// </summary>
     public class ChannelProgressEvents : EventArgs
     {
-        /// <summary>
-        /// Event data for transfer progress. Only the Buffer constructor sets EventBuffer, and it
-        /// leaves EventData at -1; the other two constructors leave EventBuffer null.
-        /// </summary>
         public ChannelProgressId Event;
         public string EventInfo;
         public int EventData;
@@ -115,12 +115,12 @@ namespace Dalderio.Drivers.Common
     }
 
     //---------------------------
+    /// <summary>
+    /// Event data for a message sent or received on a channel; Event tells whether Data went out
+    /// or came in.
+    /// </summary>
     public class SyncMessageEvents : EventArgs
     {
-        /// <summary>
-        /// Event data for a message sent or received on a channel; Event tells whether Data went
-        /// out or came in.
-        /// </summary>
         public SyncMessageId Event;
         public Byte[] Data;
 
