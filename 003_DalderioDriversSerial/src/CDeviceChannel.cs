@@ -24,14 +24,6 @@ namespace Dalderio.Drivers.Serial
 
     public delegate void TraceDelegate(ViewWhat WhyTrace, byte[] buffer, bool Darker);
 
-    public enum ViewMode
-    {
-        Hex,
-        Ascii,
-        Msg,
-        __LASTVALUE__,
-    }
-
     public enum ViewWhat
     {
         TxMsg,
@@ -296,7 +288,7 @@ namespace Dalderio.Drivers.Serial
                 return null;
             }
 
-            byte[] RxBufferBuffer = null;
+            byte[] RxFrame = null;
             byte[] RxBuffer = null;
 
             int RxCount = 0;
@@ -316,24 +308,24 @@ namespace Dalderio.Drivers.Serial
                     for (int RxWait = 0; RxWait < TimeOutMseconds / 10; RxWait++)
                     {
                         Thread.Sleep(10);
-                        RxCount = Read(out RxBufferBuffer);
-                        if (RxBufferBuffer != null || RxCount != 0)
+                        RxCount = Read(out RxFrame);
+                        if (RxFrame != null || RxCount != 0)
                         {
                             break;
                         }
                     }
 
-                    if (RxBufferBuffer != null || RxCount != 0)
+                    if (RxFrame != null || RxCount != 0)
                     {
                         if (RxCount == 0)
                         {
-                            RxBufferBuffer = null;
+                            RxFrame = null;
                         }
                         else
                         {
                             // Skips '<' and leaves out the '>', so for "<a1b2c3>" it decodes
                             // "a1b2c3" into three bytes, the last of them the CRC.
-                            RxBuffer = CUtilities.StringHexToByteArray(RxBufferBuffer, 1, RxBufferBuffer.Length - 2);
+                            RxBuffer = CUtilities.StringHexToByteArray(RxFrame, 1, RxFrame.Length - 2);
                             ((CDeviceDriver)_Device).RaiseSyncEvent(this, new SyncMessageEvents(SyncMessageId.Rx, RxBuffer));
                             break;
                         }

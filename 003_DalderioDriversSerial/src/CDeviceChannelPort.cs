@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Windows.Forms;
 using Dalderio.Drivers.Common;
 
 namespace Dalderio.Drivers.Serial
@@ -41,7 +40,6 @@ namespace Dalderio.Drivers.Serial
         {
             try
             {
-                int BytesRead = _SerialPort.BytesToRead;
                 // NewLine is set to ">" in Open, so ReadLine returns everything up to a closing
                 // bracket with the '>' removed; it blocks until one arrives or the read timeout
                 // fires.
@@ -58,7 +56,7 @@ namespace Dalderio.Drivers.Serial
                 // The '>' removed by ReadLine is added back, so stored replies are whole frames
                 // such as "<a1b2c3>".
                 Msg = Msg.Substring(IndexOfAngBrackOpen) + _SerialPort.NewLine;
-                byte[] buffer = System.Text.Encoding.ASCII.GetBytes(Msg);
+                byte[] buffer = Encoding.ASCII.GetBytes(Msg);
 
                 // Frames starting "<!" are unsolicited messages: they go out as an async event and
                 // are never stored as a reply.
@@ -240,7 +238,7 @@ namespace Dalderio.Drivers.Serial
             try
             {
                 LastRxMsg = null;
-                LastTxMsg = System.Text.Encoding.ASCII.GetString(buffer, offset, count);
+                LastTxMsg = Encoding.ASCII.GetString(buffer, offset, count);
                 _SerialPort.Write(buffer, offset, count);
                 return count;
             }
@@ -258,9 +256,8 @@ namespace Dalderio.Drivers.Serial
             int count = 0;
             if (LastRxMsg != null)
             {
-                byte[] NewBuffer = System.Text.Encoding.ASCII.GetBytes(LastRxMsg);
-                count = NewBuffer.Length;
-                buffer = NewBuffer;
+                buffer = Encoding.ASCII.GetBytes(LastRxMsg);
+                count = buffer.Length;
             }
             return count;
         }
@@ -273,8 +270,7 @@ namespace Dalderio.Drivers.Serial
 
             try
             {
-                System.Text.ASCIIEncoding AsciiEncoding = new System.Text.ASCIIEncoding();
-                byte NewCRC8 = System.Convert.ToByte(AsciiEncoding.GetString(buffer, offset + length, 2), 16);
+                byte NewCRC8 = Convert.ToByte(Encoding.ASCII.GetString(buffer, offset + length, 2), 16);
                 if (NewCRC8 != CRC8)
                 {
                     Result = false;
@@ -290,10 +286,8 @@ namespace Dalderio.Drivers.Serial
         // Calculate Command Sequence CRC8 of Command Sequence of Length Length
         public byte Crc8(byte[] buffer, int offset, int length)
         {
-            byte Result = 0;                   //CRC Перменная
-
             byte generator = 0x18;
-            byte RemByte = Result;
+            byte RemByte = 0;
 
             for (int i = 0; i < length; i++)
             {

@@ -36,9 +36,9 @@ namespace Dalderio.Drivers.Serial
             _SetupControls = new List<IApplyCancel>();
             for (int Minor = 0; Minor < MINORS; Minor++)
             {
-                foreach (var Channel in _Channels[Minor].SetupControls)
+                foreach (var Control in _Channels[Minor].SetupControls)
                 {
-                    _SetupControls.Add(Channel);
+                    _SetupControls.Add(Control);
                 }
             }
 
@@ -51,9 +51,9 @@ namespace Dalderio.Drivers.Serial
             _TraceControls = new List<IApplyCancel>();
             for (int Minor = 0; Minor < MINORS; Minor++)
             {
-                foreach (var Channel in _Channels[Minor].TraceControls)
+                foreach (var Control in _Channels[Minor].TraceControls)
                 {
-                    _TraceControls.Add(Channel);
+                    _TraceControls.Add(Control);
                 }
             }
 
@@ -116,9 +116,9 @@ namespace Dalderio.Drivers.Serial
                 _TraceControls = new List<IApplyCancel>();
                 for (int Minor = 0; Minor < MINORS; Minor++)
                 {
-                    foreach (var Channel in _Channels[Minor].TraceControls)
+                    foreach (var Control in _Channels[Minor].TraceControls)
                     {
-                        _TraceControls.Add(Channel);
+                        _TraceControls.Add(Control);
                     }
                 }
 

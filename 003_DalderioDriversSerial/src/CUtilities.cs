@@ -14,12 +14,11 @@ namespace Dalderio.Drivers.Serial
             int Bytes = Length / 2;
             byte[] res = new byte[Bytes];
 
-            System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding();
         	try
         	{
                 for (int i = 0; i < Length; i += 2)
                 {
-                    res[i / 2] = System.Convert.ToByte(ascii.GetString(hex, Offset + i, 2), 16);
+                    res[i / 2] = Convert.ToByte(Encoding.ASCII.GetString(hex, Offset + i, 2), 16);
                 }
         	}
         	catch (Exception)
@@ -41,7 +40,7 @@ namespace Dalderio.Drivers.Serial
             {
                 for (int i = 0; i + 1 < Bytes; i += 2)
                 {
-                    res[i / 2] = System.Convert.ToByte(hex.Substring(i, 2), 16);
+                    res[i / 2] = Convert.ToByte(hex.Substring(i, 2), 16);
                 }
             }
             catch (Exception)
@@ -59,12 +58,12 @@ namespace Dalderio.Drivers.Serial
         {
             uint res = 0;
 
-            byte[] res2 = StringHexToByteArray(hex.Substring(offset, count));
+            byte[] bytes = StringHexToByteArray(hex.Substring(offset, count));
 
-            for (int i = 0; res2 != null && i < res2.Length; i++)
+            for (int i = 0; bytes != null && i < bytes.Length; i++)
             {
                 res = res << 8;
-                res = res | res2[i];
+                res = res | bytes[i];
             }
 
             return res;

@@ -1,3 +1,10 @@
 namespace Dalderio.Drivers.Serial
 {
+    public enum ViewMode
+    {
+        Hex,
+        Ascii,
+        Msg,
+        __LASTVALUE__,
+    }
 }
