@@ -41,7 +41,7 @@ namespace Dalderio.Libraries.Report
         public bool MakeReport(DBFactory data)
         {
             // The page declares ISO-8859-1, so non-ASCII characters such as "°" are written in it.
-            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+            sw = new StreamWriter(this._Filename, false, Encoding.GetEncoding("ISO-8859-1"));
             try
             {
                 HTML_Head();
@@ -108,8 +108,8 @@ namespace Dalderio.Libraries.Report
             string h_bg, h_fg;
             // ToArgb includes the alpha byte, so masking with 0xFFFFFF keeps only RGB. "X6" then
             // always gives six hex digits, for example 0xFF0000FF becomes "0000FF".
-            h_bg = (System.Drawing.SystemColors.Control.ToArgb() & 0xFFFFFF).ToString("X6");
-            h_fg = (System.Drawing.SystemColors.ControlText.ToArgb() & 0xFFFFFF).ToString("X6");
+            h_bg = (SystemColors.Control.ToArgb() & 0xFFFFFF).ToString("X6");
+            h_fg = (SystemColors.ControlText.ToArgb() & 0xFFFFFF).ToString("X6");
 
             //width
             buf.AppendFormat("width:{0}%;", width);
@@ -179,7 +179,7 @@ namespace Dalderio.Libraries.Report
             sw.WriteLine("<table border=\"1\"; style=\"width:100%;font-family: Arial, Helvetica, sans-serif;\">");
 
             sw.WriteLine("<tr>");
-            cell(100, TextAlign.center, true, System.Drawing.SystemColors.ControlText, System.Drawing.SystemColors.Control,
+            cell(100, TextAlign.center, true, SystemColors.ControlText, SystemColors.Control,
                 "<big>CONFIGURAZIONE di FABBRICA</big>");
             sw.WriteLine("</tr>");
 
@@ -195,8 +195,8 @@ namespace Dalderio.Libraries.Report
             cell(55, TextAlign.left, true, "Dati Generali");
             // The date and time are taken when the report is written, not at calibration, and are
             // formatted in the current culture.
-            cell(30, TextAlign.center, false, System.DateTime.Now.ToLongDateString());
-            cell(15, TextAlign.center, false, System.DateTime.Now.ToLongTimeString());
+            cell(30, TextAlign.center, false, DateTime.Now.ToLongDateString());
+            cell(15, TextAlign.center, false, DateTime.Now.ToLongTimeString());
             sw.WriteLine("</tr>");
             //Periferica
             sw.WriteLine("<tr>");
@@ -236,10 +236,9 @@ namespace Dalderio.Libraries.Report
             //Data Taratura
             sw.WriteLine("<tr>");
             cell(25, TextAlign.left, false, "Data Taratura");
-            String data_taratura = "";
             // Parts are not zero-padded: day 5, month 3, hour 9, minute 7 prints as "5/3/...
             // 9:7:...".
-            data_taratura = String.Format("{0}/{1}/{2} {3}:{4}:{5}", data.Target.Day, data.Target.Month, data.Target.Year,
+            String data_taratura = String.Format("{0}/{1}/{2} {3}:{4}:{5}", data.Target.Day, data.Target.Month, data.Target.Year,
                                                           data.Target.Hour, data.Target.Minute, data.Target.Second);
             cell(75, TextAlign.left, true, data_taratura);
             sw.WriteLine("</tr>");
@@ -280,7 +279,7 @@ namespace Dalderio.Libraries.Report
             Color color_fg = Color.Black;
             // Always 18 rows. Frequency, TxParams and RxParams must each have at least 18 entries,
             // or the indexing throws.
-            for (int r = 0; r < 18; r++)
+            for (int r = 0; r < DBFactory.FREQUENCY_POINTS; r++)
             {
                 sw.WriteLine("<tr>");
                 // Frequencies are printed with four decimals in MHz, so 430.125 shows as
@@ -318,17 +317,17 @@ namespace Dalderio.Libraries.Report
             cell(12, TextAlign.center, true, "MHz");
             // The header numbers 0 to 10 must match the 11 power columns written in each row
             // below.
-            for(int i=0;i<11;i++)        
+            for(int i=0;i<DBFactory.POWER_LEVELS;i++)        
             {
                 cell(8,TextAlign.center,true,i.ToString());
             }
             sw.WriteLine("</tr>");
 
-            for (int r = 0; r < 18; r++)
+            for (int r = 0; r < DBFactory.FREQUENCY_POINTS; r++)
             {
                 sw.WriteLine("<tr>");
                 cell(12, TextAlign.center, true, data.Frequency[r].ToString("0.0000"));
-                for(int p=0;p<11;p++)
+                for(int p=0;p<DBFactory.POWER_LEVELS;p++)
                 {
                     // The array is indexed by power level first and frequency row second. Watt
                     // must have 11 levels, each with at least 18 values.
@@ -354,17 +353,17 @@ namespace Dalderio.Libraries.Report
             //Sottotitoli
             sw.WriteLine("<tr>");
             cell(12, TextAlign.center, true, "MHz");
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < DBFactory.POWER_LEVELS; i++)
             {
                 cell(8, TextAlign.center, true, i.ToString());
             }
             sw.WriteLine("</tr>");
 
-            for (int r = 0; r < 18; r++)
+            for (int r = 0; r < DBFactory.FREQUENCY_POINTS; r++)
             {
                 sw.WriteLine("<tr>");
                 cell(12, TextAlign.center, true, data.Frequency[r].ToString("0.0000"));
-                for (int p = 0; p < 11; p++)
+                for (int p = 0; p < DBFactory.POWER_LEVELS; p++)
                 {
                     // The stored value is in tenths, so it is divided by 10 and shown with one
                     // decimal: 253 becomes "25.3".
@@ -392,17 +391,17 @@ namespace Dalderio.Libraries.Report
             //Sottotitoli
             sw.WriteLine("<tr>");
             cell(12, TextAlign.center, true, "MHz");
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < DBFactory.POWER_LEVELS; i++)
             {
                 cell(8, TextAlign.center, true, i.ToString());
             }
             sw.WriteLine("</tr>");
 
-            for (int r = 0; r < 18; r++)
+            for (int r = 0; r < DBFactory.FREQUENCY_POINTS; r++)
             {
                 sw.WriteLine("<tr>");
                 cell(12, TextAlign.center, true, data.Frequency[r].ToString("0.0000"));
-                for (int p = 0; p < 11; p++)
+                for (int p = 0; p < DBFactory.POWER_LEVELS; p++)
                 {
                     cell(8, TextAlign.center, false, data.PowD.PowD[p].Value[r].ToString());
                 }
@@ -426,17 +425,17 @@ namespace Dalderio.Libraries.Report
             //Sottotitoli
             sw.WriteLine("<tr>");
             cell(12, TextAlign.center, true, "MHz");
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < DBFactory.POWER_LEVELS; i++)
             {
                 cell(8, TextAlign.center, true, i.ToString());
             }
             sw.WriteLine("</tr>");
 
-            for (int r = 0; r < 18; r++)
+            for (int r = 0; r < DBFactory.FREQUENCY_POINTS; r++)
             {
                 sw.WriteLine("<tr>");
                 cell(12, TextAlign.center, true, data.Frequency[r].ToString("0.0000"));
-                for (int p = 0; p < 11; p++)
+                for (int p = 0; p < DBFactory.POWER_LEVELS; p++)
                 {
                     cell(8, TextAlign.center, false, data.PowR.PowR[p].Value[r].ToString());
                 }
@@ -460,14 +459,14 @@ namespace Dalderio.Libraries.Report
             sw.WriteLine("<tr>");
             // The first cell is 5 wide and the 11 data cells are 8 wide each, which adds up to 93.
             cell(5, TextAlign.center, true, "°C");
-            for (int p = 0; p < 11; p++)
+            for (int p = 0; p < DBFactory.POWER_LEVELS; p++)
             {
                 cell(8, TextAlign.center, false, data.Temp.Temp[p].Temperature.ToString("0.0"));
             }
             sw.WriteLine("</tr>");
             sw.WriteLine("<tr>");
             cell(5, TextAlign.center, true, "TarF0");
-            for (int p = 0; p < 11; p++)
+            for (int p = 0; p < DBFactory.POWER_LEVELS; p++)
             {
                 cell(8, TextAlign.center, false, data.Temp.Temp[p].TarF0.ToString());
             }
@@ -504,7 +503,7 @@ namespace Dalderio.Libraries.Report
                     sw.WriteLine("<tr>");
                     // The frequency is stored in units of 100 Hz. Dividing by 10000.0 gives MHz:
                     // 4301250 becomes 430.1250.
-                    double f = (double)(data.AdjFreq.Freq[i].Frequency / 10000.0);
+                    double f = data.AdjFreq.Freq[i].Frequency / 10000.0;
                     cell(25, TextAlign.center, true, f.ToString("0.0000"));
                     // Only 1 means RX. Any other value is labelled TX.
                     if (data.AdjFreq.Freq[i].TxOrRx == 1)
@@ -515,8 +514,8 @@ namespace Dalderio.Libraries.Report
                     {
                         cell(25, TextAlign.center, false, "TX");
                     }                    
-                    cell(25, TextAlign.center, false, (data.AdjFreq.Freq[i].FSynth_Hz).ToString());
-                    cell(25, TextAlign.center, false, (data.AdjFreq.Freq[i].Offset_F0).ToString());
+                    cell(25, TextAlign.center, false, data.AdjFreq.Freq[i].FSynth_Hz.ToString());
+                    cell(25, TextAlign.center, false, data.AdjFreq.Freq[i].Offset_F0.ToString());
                     sw.WriteLine("</tr>");
                 }
             }

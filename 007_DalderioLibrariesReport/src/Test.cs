@@ -56,12 +56,12 @@ namespace Dalderio.Libraries.Report
     public class TestExecution
     {
         public String Text;
-        public Color BackColor = System.Drawing.SystemColors.Control;
-        public Color ForeColor = System.Drawing.SystemColors.ControlText;
+        public Color BackColor = SystemColors.Control;
+        public Color ForeColor = SystemColors.ControlText;
         public List<String> Rows = new List<String>();
         public String Result;
-        public Color ResultBackColor = System.Drawing.SystemColors.Control;
-        public Color ResultForeColor = System.Drawing.SystemColors.ControlText;
+        public Color ResultBackColor = SystemColors.Control;
+        public Color ResultForeColor = SystemColors.ControlText;
     }
 
     /// <summary>
@@ -110,7 +110,7 @@ namespace Dalderio.Libraries.Report
             {
                 _Filename = filename;
             }
-            sw = new StreamWriter(this._Filename, false, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+            sw = new StreamWriter(this._Filename, false, Encoding.GetEncoding("ISO-8859-1"));
             try
             {
                 HTML_Head();
@@ -168,8 +168,8 @@ namespace Dalderio.Libraries.Report
         {
             StringBuilder buf = new StringBuilder("<td style=\"",200);
             string h_bg, h_fg;
-            h_bg = (System.Drawing.SystemColors.Control.ToArgb() & 0xFFFFFF).ToString("X6");
-            h_fg = (System.Drawing.SystemColors.ControlText.ToArgb() & 0xFFFFFF).ToString("X6");
+            h_bg = (SystemColors.Control.ToArgb() & 0xFFFFFF).ToString("X6");
+            h_fg = (SystemColors.ControlText.ToArgb() & 0xFFFFFF).ToString("X6");
 
             //width
             buf.AppendFormat("width:{0}%;",width);
@@ -241,7 +241,7 @@ namespace Dalderio.Libraries.Report
             sw.WriteLine("<table border=\"1\"; style=\"width:100%;font-family: Arial, Helvetica, sans-serif;\">");
 
             sw.WriteLine("<tr>");
-            cell(100, TextAlign.center, true, System.Drawing.SystemColors.ControlText, System.Drawing.SystemColors.Control,
+            cell(100, TextAlign.center, true, SystemColors.ControlText, SystemColors.Control,
                 "<big>REPORT di INSTALLAZIONE</big>");
             sw.WriteLine("</tr>");
 
@@ -256,8 +256,8 @@ namespace Dalderio.Libraries.Report
             sw.WriteLine("<tr>");
             cell(55, TextAlign.left, true, "Dati Generali");
             // The timestamp is when the report is written, formatted in the current culture.
-            cell(30, TextAlign.center, false, System.DateTime.Now.ToLongDateString());
-            cell(15, TextAlign.center, false, System.DateTime.Now.ToLongTimeString());
+            cell(30, TextAlign.center, false, DateTime.Now.ToLongDateString());
+            cell(15, TextAlign.center, false, DateTime.Now.ToLongTimeString());
             sw.WriteLine("</tr>");
             //Periferica
             sw.WriteLine("<tr>");
