@@ -37,7 +37,7 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		public byte[] MsgDataSet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1 + 2)];
+			byte[] buffer = new byte[1 + 1 + 2];
 
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.Bias;
@@ -51,7 +51,7 @@ namespace Dalderio.Libraries.DBFactory
 		
 		public byte[] MsgDataGet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1)];
+			byte[] buffer = new byte[1 + 1];
 			
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.Bias;
@@ -107,32 +107,27 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		/// <param name="list"></param>
 		/// <returns></returns>
-		public bool RspDataSet(System.Collections.Generic.List<byte[]> list)
+		public bool RspDataSet(List<byte[]> list)
 		{
-			bool setResult = true;
-			byte[] item = list.ElementAt(0);
-			
-			setResult = RspDataSet(item);
-			
-			return setResult;
+			return RspDataSet(list.ElementAt(0));
 		}
 
-		public System.Collections.Generic.List<IDataSection> ListDataSection
+		public List<IDataSection> ListDataSection
 		{
 			get 
 			{
-				System.Collections.Generic.List<IDataSection> list = new System.Collections.Generic.List<IDataSection>();
+				List<IDataSection> list = new List<IDataSection>();
 				list.Add(this);
 				return list;
 			}
 			
 		}
 
-		public System.Collections.Generic.List<IDataSection> ListTargetData
+		public List<IDataSection> ListTargetData
 		{
 			get
 			{
-				System.Collections.Generic.List<IDataSection> ret = new System.Collections.Generic.List<IDataSection>();
+				List<IDataSection> ret = new List<IDataSection>();
 				ret.Add(this);
 				return ret;
 			}

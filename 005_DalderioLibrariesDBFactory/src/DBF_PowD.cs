@@ -6,14 +6,14 @@ using Dalderio.Libraries.Common;
 namespace Dalderio.Libraries.DBFactory
 {
     /// <summary>
-    /// Calibration table of 11 per-frequency sections; each section carries its own index as the
+    /// Calibration table of 11 per-power-level sections; each section carries its own index as the
     /// second byte of every message.
     /// </summary>
     [Serializable]
     public class DBF_PowD : IData, ICloneable
     {
         private DBFactory Data;
-        public Factory_PowD_Freq[] PowD = new Factory_PowD_Freq[11];
+        public Factory_PowD_Freq[] PowD = new Factory_PowD_Freq[DBFactory.POWER_LEVELS];
 
         public DBF_PowD(DBFactory database)
         {

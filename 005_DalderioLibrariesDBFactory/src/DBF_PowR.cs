@@ -6,14 +6,14 @@ using Dalderio.Libraries.Common;
 namespace Dalderio.Libraries.DBFactory
 {
     /// <summary>
-    /// Calibration table of 11 per-frequency sections; each section carries its own index as the
+    /// Calibration table of 11 per-power-level sections; each section carries its own index as the
     /// second byte of every message.
     /// </summary>
     [Serializable]
     public class DBF_PowR : IData, ICloneable
     {
         private DBFactory Data;
-        public Factory_PowR_Freq[] PowR = new Factory_PowR_Freq[11];
+        public Factory_PowR_Freq[] PowR = new Factory_PowR_Freq[DBFactory.POWER_LEVELS];
 
         public DBF_PowR(DBFactory database)
         {

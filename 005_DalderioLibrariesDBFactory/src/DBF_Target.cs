@@ -50,11 +50,9 @@ namespace Dalderio.Libraries.DBFactory
 		{
 			// Layout is 43 bytes: section, a free byte, two 16-byte ASCII fields, three hardware
 			// bytes, then day, month, year minus 2000, hour, minute and second.
-			byte[] buffer = new byte[(int)(1 + 1 + 16 + 16 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1)];
+			byte[] buffer = new byte[1 + 1 + 16 + 16 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1];
 			int index = 0;
 			
-			System.Text.ASCIIEncoding Myasci = new System.Text.ASCIIEncoding();
-
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.Target;
 			buffer[index++] = 0x00; // Free
 			
@@ -62,13 +60,13 @@ namespace Dalderio.Libraries.DBFactory
 			Array.Clear(buffer, index, 16);
 			// The copy length comes from the string length, so it assumes one byte per character.
 			// Names longer than 16 are cut to 16, and shorter ones are left padded with zeros.
-			Array.Copy(Myasci.GetBytes(BoardSerialNumber) , 0, buffer, index , (BoardSerialNumber.Length > 16 ? 16 : BoardSerialNumber.Length));
+			Array.Copy(Encoding.ASCII.GetBytes(BoardSerialNumber) , 0, buffer, index , (BoardSerialNumber.Length > 16 ? 16 : BoardSerialNumber.Length));
 			index += 16;
 			//===============================================================================================
 			
 			// Scrive la stringa direttamente nel buffer
 			Array.Clear(buffer, index, 16);
-			Array.Copy(Myasci.GetBytes(SerialNumber) , 0, buffer, index , (SerialNumber.Length > 16 ? 16 : SerialNumber.Length));
+			Array.Copy(Encoding.ASCII.GetBytes(SerialNumber) , 0, buffer, index , (SerialNumber.Length > 16 ? 16 : SerialNumber.Length));
 			index += 16;
 			
 			buffer[index++] = HwId;
@@ -93,7 +91,7 @@ namespace Dalderio.Libraries.DBFactory
 		
 		public byte[] MsgDataGet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1)];
+			byte[] buffer = new byte[1 + 1];
 			
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.Target;
@@ -120,10 +118,9 @@ namespace Dalderio.Libraries.DBFactory
 			BoardSerialNumber = "";
 			try
 			{
-				System.Text.ASCIIEncoding Myasci = new System.Text.ASCIIEncoding();
 				// Trailing zero padding is trimmed, so names written shorter than 16 bytes come
 				// back at their original length.
-				BoardSerialNumber = Myasci.GetString(buffer, index, 16).Trim('\0');
+				BoardSerialNumber = Encoding.ASCII.GetString(buffer, index, 16).Trim('\0');
 			}
 			catch (Exception excp)
 			{
@@ -135,8 +132,7 @@ namespace Dalderio.Libraries.DBFactory
 			SerialNumber = "";
 			try
 			{
-				System.Text.ASCIIEncoding Myasci = new System.Text.ASCIIEncoding();
-				SerialNumber = Myasci.GetString(buffer, index, 16).Trim('\0');
+				SerialNumber = Encoding.ASCII.GetString(buffer, index, 16).Trim('\0');
 			}
 			catch (Exception excp)
 			{
@@ -164,9 +160,9 @@ namespace Dalderio.Libraries.DBFactory
 		/// Aggiunge il vettore di byte da scrivere sull'apparato
 		/// </summary>
 		/// <returns></returns>
-		System.Collections.Generic.List<byte[]> IData.MsgDataSet()
+		List<byte[]> IData.MsgDataSet()
 		{
-			System.Collections.Generic.List<byte[]> Msg = new System.Collections.Generic.List<byte[]>();
+			List<byte[]> Msg = new List<byte[]>();
 			Msg.Add(MsgDataSet());
 			return Msg;
 		}
@@ -175,9 +171,9 @@ namespace Dalderio.Libraries.DBFactory
 		/// Messaggio di richiesta contenuto
 		/// </summary>
 		/// <returns></returns>
-		System.Collections.Generic.List<byte[]> IData.MsgDataGet()
+		List<byte[]> IData.MsgDataGet()
 		{
-			System.Collections.Generic.List<byte[]> Msg = new System.Collections.Generic.List<byte[]>();
+			List<byte[]> Msg = new List<byte[]>();
 			Msg.Add(MsgDataGet());
 			return Msg;
 		}
@@ -187,32 +183,27 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		/// <param name="list"></param>
 		/// <returns></returns>
-		public bool RspDataSet(System.Collections.Generic.List<byte[]> list)
+		public bool RspDataSet(List<byte[]> list)
 		{
-			bool setResult = true;
-			byte[] item = list.ElementAt(0);
-			
-			setResult = RspDataSet(item);
-			
-			return setResult;
+			return RspDataSet(list.ElementAt(0));
 		}
 
-		public System.Collections.Generic.List<IDataSection> ListDataSection
+		public List<IDataSection> ListDataSection
 		{
 			get 
 			{
-				System.Collections.Generic.List<IDataSection> list = new System.Collections.Generic.List<IDataSection>();
+				List<IDataSection> list = new List<IDataSection>();
 				list.Add(this);
 				return list;
 			}
 			
 		}
 
-		public System.Collections.Generic.List<IDataSection> ListTargetData
+		public List<IDataSection> ListTargetData
 		{
 			get
 			{
-				System.Collections.Generic.List<IDataSection> ret = new System.Collections.Generic.List<IDataSection>();
+				List<IDataSection> ret = new List<IDataSection>();
 				ret.Add(this);
 				return ret;
 			}

@@ -38,7 +38,7 @@ namespace Dalderio.Libraries.DBFactory
 			// Layout is 14 bytes: section, row index, Frequency as 4 bytes from BitConverter, then
 			// FSynth_Hz, Offset_F0 and Offset_CH as 2 bytes each, low byte first, then TxOrRx and
 			// Rounding.
-			byte[] buffer = new byte[(int)(1 + 1 + 4 + 2 + 2 + 2 + 1 + 1)];
+			byte[] buffer = new byte[1 + 1 + 4 + 2 + 2 + 2 + 1 + 1];
 
 			int index = 0;
 			buffer[index++] = (byte)Section;
@@ -67,7 +67,7 @@ namespace Dalderio.Libraries.DBFactory
 		
 		public byte[] MsgDataGet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1)];
+			byte[] buffer = new byte[1 + 1];
 			
 			int index = 0;
 			buffer[index++] = (byte)Section;

@@ -4,14 +4,14 @@ using Dalderio.Libraries.Common;
 namespace Dalderio.Libraries.DBFactory
 {
     /// <summary>
-    /// One frequency slot of the PowR table: 18 ushort values.
+    /// One power-level slot of the PowR table: 18 ushort values, one per frequency.
     /// </summary>
     [Serializable]
     public class Factory_PowR_Freq : IDataSection, ICloneable
     {
         private DBFactory Data;
         private int Id;
-        public ushort[] Value = new ushort[18];
+        public ushort[] Value = new ushort[DBFactory.FREQUENCY_POINTS];
 
         public Factory_PowR_Freq(DBFactory database, int id)
         {
@@ -27,7 +27,7 @@ namespace Dalderio.Libraries.DBFactory
         /// </summary>
         public byte[] MsgDataSet()
         {
-            const int length = 2 + (2 * 18);
+            const int length = 2 + (2 * DBFactory.FREQUENCY_POINTS);
             byte[] rst = new byte[length];
             int index = 0;
 
@@ -63,7 +63,7 @@ namespace Dalderio.Libraries.DBFactory
             DBFactory.FactoryDatabaseSectionId id = (DBFactory.FactoryDatabaseSectionId)buffer[index++];
             if (id != DBFactory.FactoryDatabaseSectionId.TabPowR)
             {
-                return (false);
+                return false;
             }
 
             // The slot index byte is skipped, not checked against Id.
@@ -74,7 +74,7 @@ namespace Dalderio.Libraries.DBFactory
                 Value[i] |= buffer[index++];
                 Value[i] |= (ushort)((buffer[index++] << 8));
             }
-            return (true);
+            return true;
         }
 
         #endregion

@@ -17,7 +17,7 @@ namespace Dalderio.Libraries.DBFactory
         /// Each section reads Frequency[id] at construction, so the database must already hold at
         /// least 18 frequencies.
         /// </summary>
-        public Factory_RxParams_Freq[] RxParams = new Factory_RxParams_Freq[18];
+        public Factory_RxParams_Freq[] RxParams = new Factory_RxParams_Freq[DBFactory.FREQUENCY_POINTS];
 
         public Factory_RxParams(DBFactory database)
         {

@@ -82,7 +82,7 @@ namespace Dalderio.Libraries.DBFactory
 
             if (id != DBFactory.FactoryDatabaseSectionId.RadioRx)
             {
-                return (false);
+                return false;
             }
 
             // The index byte is skipped, not checked against Id; the reply's frequency replaces
@@ -103,7 +103,7 @@ namespace Dalderio.Libraries.DBFactory
                 Rssi[i] |= buffer[index++];
                 Rssi[i] |= (ushort)((buffer[index++] << 8));
             }
-            return (true);
+            return true;
         }
 
         #endregion

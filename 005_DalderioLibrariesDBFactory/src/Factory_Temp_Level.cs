@@ -33,7 +33,7 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		public byte[] MsgDataSet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1 + 8 + 2)];
+			byte[] buffer = new byte[1 + 1 + 8 + 2];
 
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.TabTemp;
@@ -51,7 +51,7 @@ namespace Dalderio.Libraries.DBFactory
 		
 		public byte[] MsgDataGet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1)];
+			byte[] buffer = new byte[1 + 1];
 			
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.TabTemp;

@@ -34,7 +34,7 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		public byte[] MsgDataSet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1 + 8 + 1 + 1)];
+			byte[] buffer = new byte[1 + 1 + 8 + 1 + 1];
 
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.RadioTx;
@@ -57,7 +57,7 @@ namespace Dalderio.Libraries.DBFactory
 		/// </summary>
 		public byte[] MsgDataGet()
 		{
-			byte[] buffer = new byte[(int)(1 + 1)];
+			byte[] buffer = new byte[1 + 1];
 			
 			int index = 0;
 			buffer[index++] = (byte)DBFactory.FactoryDatabaseSectionId.RadioTx;
