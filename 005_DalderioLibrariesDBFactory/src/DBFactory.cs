@@ -171,7 +171,7 @@ namespace Dalderio.Libraries.DBFactory
 		/// at a point, the Tx value wins because it is checked last. Returns true if any value
 		/// changed. Needs at least as many Rx and Tx entries as Frequency has values.
 		/// </summary>
-		public bool AdjustDataAftherReadTarget()
+		public bool AdjustDataAfterReadTarget()
 		{
 			bool found = false;
 			for (int i = 0; i < Frequency.Length; i++)
@@ -206,7 +206,7 @@ namespace Dalderio.Libraries.DBFactory
 
 			BinaryFormatter bnFormatter = new BinaryFormatter();
 
-			using (System.IO.FileStream fileWriter = new System.IO.FileStream(filename, System.IO.FileMode.Create))
+			using (FileStream fileWriter = new FileStream(filename, FileMode.Create))
 			{
 				try
 				{
@@ -236,14 +236,14 @@ namespace Dalderio.Libraries.DBFactory
 		/// <returns></returns>
 		public DBFactory LoadData(String filename)
 		{
-			using (System.IO.FileStream fileReader = new System.IO.FileStream(filename, System.IO.FileMode.Open))
+			using (FileStream fileReader = new FileStream(filename, FileMode.Open))
 			{
 				try
 				{
 					BinaryFormatter bnFormatter = new BinaryFormatter();
 
 					// Binder oggetto
-					fileReader.Seek(0, System.IO.SeekOrigin.Begin);
+					fileReader.Seek(0, SeekOrigin.Begin);
 					// Restricts deserialization to the types that MyDeserializationBinder allows.
 					bnFormatter.Binder = new MyDeserializationBinder();
 					DBFactory database = (DBFactory)bnFormatter.Deserialize(fileReader);
@@ -268,7 +268,7 @@ namespace Dalderio.Libraries.DBFactory
 							}
 					}
 
-					return (database);
+					return database;
 				}
 				catch
 				{
@@ -389,8 +389,7 @@ namespace Dalderio.Libraries.DBFactory
 		public override Type BindToType(string assemblyName, string typeName)
 		{
 			System.Reflection.Assembly own = System.Reflection.Assembly.GetExecutingAssembly();
-			string strName = own.FullName;
-			Type type = Type.GetType(typeName + ", " + strName);
+			Type type = Type.GetType(typeName + ", " + own.FullName);
 			if (type == null)
 			{
 				type = typeof(object).Assembly.GetType(typeName);
