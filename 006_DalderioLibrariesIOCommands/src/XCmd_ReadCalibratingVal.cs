@@ -59,29 +59,29 @@ namespace Dalderio.Libraries.IOCommands
         return false;
       }
 
-      int headerLenght = 9;
+      int offset = 9;
       try
       {
-        Bias = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
+        Bias = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
 
-        Watt = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
+        Watt = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
 
         // DevN is read before DevT, the reverse of the field declaration order.
-        DevN = RxData[headerLenght];
-        headerLenght++;
-        DevT = RxData[headerLenght];
-        headerLenght++;
+        DevN = RxData[offset];
+        offset++;
+        DevT = RxData[offset];
+        offset++;
 
-        TarF0 = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
-        VarC0 = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
-        VarC1 = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
-        VarC2 = BitConverter.ToUInt16(RxData, headerLenght);
-        headerLenght += sizeof(UInt16);
+        TarF0 = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
+        VarC0 = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
+        VarC1 = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
+        VarC2 = BitConverter.ToUInt16(RxData, offset);
+        offset += sizeof(UInt16);
       }
       catch
       {

@@ -9,7 +9,7 @@ namespace Dalderio.Libraries.IOCommands
   {
     ushort _PolarityInputs;
     ushort _LogicalInputs;
-    ushort _VirtalInputsMask;
+    ushort _VirtualInputsMask;
     ushort _OutputsState;
     ushort _OutputsPolarity;
     byte _Flags;
@@ -36,7 +36,7 @@ namespace Dalderio.Libraries.IOCommands
       {
         _PolarityInputs = BitConverter.ToUInt16(RxData, 0);
         _LogicalInputs = BitConverter.ToUInt16(RxData, 2);
-        _VirtalInputsMask = BitConverter.ToUInt16(RxData, 4);
+        _VirtualInputsMask = BitConverter.ToUInt16(RxData, 4);
         _OutputsState = BitConverter.ToUInt16(RxData, 6);
         _OutputsPolarity = BitConverter.ToUInt16(RxData, 8);
         // The flag byte directly follows the last word, at offset 10.
@@ -65,11 +65,11 @@ namespace Dalderio.Libraries.IOCommands
       }
     }
 
-    public UInt16 VirtalInputsMask
+    public UInt16 VirtualInputsMask
     {
       get
       {
-        return _VirtalInputsMask;
+        return _VirtualInputsMask;
       }
     }
 

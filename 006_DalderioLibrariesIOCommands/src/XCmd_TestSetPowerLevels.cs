@@ -9,7 +9,7 @@ namespace Dalderio.Libraries.IOCommands
     /// 26 bytes: a 4-byte frequency and eleven 16-bit levels from offset 4.
     /// </summary>
     public XCmd_TestSetPowerLevels()
-      : base(26, DalderioMessageId.CMD_LENTO_1)
+      : base(26, DalderioMessageId.CMD_SET_POWER_LEVELS)
     {
     }
 
