@@ -32,11 +32,9 @@ namespace Dalderio.Libraries.IOCommands
 
     public DeviceRemoteIdentifier GetTypeByIndex(int index)
     {
-      DeviceRemoteIdentifier drt;
       Array a = Enum.GetValues(typeof(DeviceRemoteIdentifier));
       // Throws when the index is outside the enum's value list.
-      drt = (DeviceRemoteIdentifier)a.GetValue(index);
-      return drt;
+      return (DeviceRemoteIdentifier)a.GetValue(index);
     }
 
     UInt16 _Type;
