@@ -85,7 +85,7 @@ namespace FactoryManager
             }
             else
             {
-                System.Console.WriteLine("WELCOME TO Dalderio Factory Manager !!!");
+                Console.WriteLine("WELCOME TO Dalderio Factory Manager !!!");
 
                 if ((Result = FactoryProcedure.Execute_ApplicationInit(ComToUse)) == DialogResult.OK)
                 {
@@ -123,24 +123,23 @@ namespace FactoryManager
 
             if (Result == DialogResult.OK)
             {
-                System.Console.WriteLine(" NO ERRORS");
+                Console.WriteLine(" NO ERRORS");
                 return 0;
             }
 
-            System.Console.WriteLine(" ABORTED");
+            Console.WriteLine(" ABORTED");
             return -1;
         }
 
 
         //Parse Command Line Parameters
-        static string GetParameter(string[] args, String StartWhith) 
+        static string GetParameter(string[] args, String StartWith) 
         { 
-            string strRetVal = null; 
             foreach (string s in args) 
             { 
-                if (s.StartsWith(StartWhith)) 
+                if (s.StartsWith(StartWith)) 
                 { 
-                    strRetVal = s.Replace(StartWhith, ""); return strRetVal; 
+                    return s.Replace(StartWith, ""); 
                 } 
             } 
             return null; 

@@ -15,7 +15,7 @@ namespace Dalderio.Tools.FactoryManager
 			Parameters = new StringDictionary();
 			// The pattern splits off a leading "-", "--" or "/" and then the first "=" or ":" of that
 			// switch, so "/a:b" gives ["", "a", "b"] and a bare value such as "C:\x" gives one part.
-			Regex Spliter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",RegexOptions.IgnoreCase | RegexOptions.Compiled);
+			Regex Splitter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
 			// The lazy group with optional quotes on both ends strips one quote from each end, so
 			// "'x'" becomes x, and a lone opening quote is dropped as well.
@@ -33,7 +33,7 @@ namespace Dalderio.Tools.FactoryManager
 			{
 				// Look for new parameters (-,/ or --) and a
 				// possible enclosed value (=,:)
-				Parts = Spliter.Split(p,3);
+				Parts = Splitter.Split(p,3);
 				
 				// With a split limit of 3 a value may still hold "=" or ":", as in
 				// /param3:"Test-:-work".

@@ -23,18 +23,18 @@ namespace Dalderio.Tools.FactoryManager
         /// </summary>
         public static DataUsed ApplicationData = null;
 
-        static public DialogResult Execute_ApplicationInit(String ComTuUse)
+        static public DialogResult Execute_ApplicationInit(String ComToUse)
         {
             ApplicationData = new DataUsed();
             ApplicationData.DeviceIO = new CDeviceDriver(0,"Seriale");
             ApplicationData.ChannelIO = ApplicationData.DeviceIO.Channel[0];
             // With a null port name the driver is created but never activated, so every later
             // target operation returns Cancel.
-            if (ComTuUse != null)
+            if (ComToUse != null)
             {
                 // The settings string is the port name followed by 115200 baud, no parity, 8 data
                 // bits, 1 stop bit.
-                ApplicationData.ChannelIO.Settings = ComTuUse + ":115200,n,8,1";
+                ApplicationData.ChannelIO.Settings = ComToUse + ":115200,n,8,1";
                 try
                 {
                     ApplicationData.DeviceIO.Activate();
@@ -271,8 +271,8 @@ namespace Dalderio.Tools.FactoryManager
                 string strFileName = Path.GetFileNameWithoutExtension(Filename) + ".html";
                 string strDirectory = Path.GetDirectoryName(Filename);
                 string strPath = Path.Combine(strDirectory, strFileName);
-                Factory MyFactori = new Factory(strPath);
-                MyFactori.MakeReport(Data.DB_Factory);
+                Factory Report = new Factory(strPath);
+                Report.MakeReport(Data.DB_Factory);
                 return DialogResult.OK;
             }
             return DialogResult.Cancel;

@@ -42,7 +42,7 @@ namespace Dalderio.Tools.FactoryManager
             this.tableLayoutPanel1.SuspendLayout();
             this.chart1.BeginInit();
             this.panel1.SuspendLayout();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.tableLayoutPanel1.ColumnCount = 2;
             this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 169f));
             this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
@@ -55,7 +55,7 @@ namespace Dalderio.Tools.FactoryManager
             this.tableLayoutPanel1.RowCount = 2;
             this.tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 82f));
             this.tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
-            this.tableLayoutPanel1.Size = new Size(0x342, 0x169);
+            this.tableLayoutPanel1.Size = new Size(834, 361);
             this.tableLayoutPanel1.TabIndex = 0;
             this.chart1.BackColor = Color.Gainsboro;
             item.AxisX.IsLabelAutoFit = false;
@@ -65,7 +65,7 @@ namespace Dalderio.Tools.FactoryManager
             legend.LegendStyle = LegendStyle.Column;
             legend.Name = "Legend1";
             this.chart1.Legends.Add(legend);
-            this.chart1.Location = new Point(0xac, 3);
+            this.chart1.Location = new Point(172, 3);
             this.chart1.Name = "chart1";
             this.tableLayoutPanel1.SetRowSpan(this.chart1, 2);
             series.BorderWidth = 3;
@@ -77,7 +77,7 @@ namespace Dalderio.Tools.FactoryManager
             series.MarkerStyle = MarkerStyle.Circle;
             series.Name = "Series1";
             this.chart1.Series.Add(series);
-            this.chart1.Size = new Size(0x293, 0x163);
+            this.chart1.Size = new Size(659, 355);
             this.chart1.TabIndex = 0;
             this.chart1.Text = "chart1";
             this.panel1.BackColor = SystemColors.ControlDark;
@@ -86,12 +86,12 @@ namespace Dalderio.Tools.FactoryManager
             this.panel1.Dock = DockStyle.Fill;
             this.panel1.Location = new Point(3, 3);
             this.panel1.Name = "panel1";
-            this.panel1.Size = new Size(0xa3, 0x4c);
+            this.panel1.Size = new Size(163, 76);
             this.panel1.TabIndex = 1;
             this.radioButton2.AutoSize = true;
-            this.radioButton2.Location = new Point(4, 0x21);
+            this.radioButton2.Location = new Point(4, 33);
             this.radioButton2.Name = "radioButton2";
-            this.radioButton2.Size = new Size(0x55, 0x11);
+            this.radioButton2.Size = new Size(85, 17);
             this.radioButton2.TabIndex = 0;
             this.radioButton2.TabStop = true;
             this.radioButton2.Text = "radioButton1";
@@ -99,29 +99,29 @@ namespace Dalderio.Tools.FactoryManager
             this.radioButton1.AutoSize = true;
             this.radioButton1.Location = new Point(4, 10);
             this.radioButton1.Name = "radioButton1";
-            this.radioButton1.Size = new Size(0x55, 0x11);
+            this.radioButton1.Size = new Size(85, 17);
             this.radioButton1.TabIndex = 0;
             this.radioButton1.TabStop = true;
             this.radioButton1.Text = "radioButton1";
             this.radioButton1.UseVisualStyleBackColor = true;
             this.treeView1.BackColor = SystemColors.ActiveBorder;
             this.treeView1.Dock = DockStyle.Fill;
-            this.treeView1.Location = new Point(3, 0x55);
+            this.treeView1.Location = new Point(3, 85);
             this.treeView1.Name = "treeView1";
-            this.treeView1.Size = new Size(0xa3, 0x111);
+            this.treeView1.Size = new Size(163, 273);
             this.treeView1.TabIndex = 2;
-            base.AutoScaleDimensions = new SizeF(6f, 13f);
-            base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new Size(0x342, 0x169);
-            base.Controls.Add(this.tableLayoutPanel1);
-            base.Icon = (Icon) resources.GetObject("$this.Icon");
-            base.Name = "FormGraphicData";
+            this.AutoScaleDimensions = new SizeF(6f, 13f);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(834, 361);
+            this.Controls.Add(this.tableLayoutPanel1);
+            this.Icon = (Icon) resources.GetObject("$this.Icon");
+            this.Name = "FormGraphicData";
             this.Text = "FormGraphicData";
             this.tableLayoutPanel1.ResumeLayout(false);
             this.chart1.EndInit();
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
-            base.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
 
 		/// <summary>
@@ -246,8 +246,7 @@ namespace Dalderio.Tools.FactoryManager
         
 		void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			string Name = Convert.ToString(e.Node.Name);
-			switch (Name) {
+			switch (e.Node.Name) {
 				case "TarF0" :
 					chart1.Series.Clear();
 					AddTempSeries();
