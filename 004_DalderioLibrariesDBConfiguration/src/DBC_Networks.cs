@@ -37,7 +37,7 @@ namespace Dalderio.Libraries.DBConfiguration
             DBC_Net net = null;
             if (this._Net.Count < MAX_NET)
             {
-                net = new DBC_Net(Data, "Centrale", this.netId++, MAX_NET);
+                net = new DBC_Net(Data, "Centrale", this.netId++, MAX_SUBNET);
                 this._Net.Add(net);
             }
             return net;
@@ -48,7 +48,7 @@ namespace Dalderio.Libraries.DBConfiguration
             DBC_Net net = null;
             if (this._Net.Count < MAX_NET)
             {
-                net = new DBC_Net(Data, "Centrale", this.netId++, MAX_NET);
+                net = new DBC_Net(Data, "Centrale", this.netId++, MAX_SUBNET);
                 this._Net.Add(net);
                 if ((name != null) && (name.Length > 0))
                 {

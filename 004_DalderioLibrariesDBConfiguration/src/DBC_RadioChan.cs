@@ -111,10 +111,9 @@ namespace Dalderio.Libraries.DBConfiguration
         public bool RspDataSet(byte[] buff)
         {
             int idx = 0;
-            // This local shadows the Id field, so the channel id must be written through this.Id.
-            DatabaseSectionId Id = (DatabaseSectionId)buff[idx++];
+            DatabaseSectionId sectionId = (DatabaseSectionId)buff[idx++];
 
-            if (Id != DatabaseSectionId.RadioChannel)
+            if (sectionId != DatabaseSectionId.RadioChannel)
             {
                 return false;
             }
@@ -123,7 +122,7 @@ namespace Dalderio.Libraries.DBConfiguration
             // Skips the repeated flag, which is owned by the general options.
             idx++;
             Subaudio = buff[idx++];
-            PowerTx = (int)((int)buff[idx++]);
+            PowerTx = buff[idx++];
             FreqRx = 0;
             FreqRx |= buff[idx++];
             FreqRx |= (uint)buff[idx++] << 8;

@@ -42,13 +42,13 @@ namespace Dalderio.Libraries.DBConfiguration
             _time = string.Format("{0:00}:{1:00}:{2:00}", _record[3], _record[4], _record[5]);
             _id = (SYSLOG_ID)entry[6];
 
-            if (SYSLOG_DecodeSystems((SYSLOG_ID)(entry[6]), entry) == true)
+            if (SYSLOG_DecodeSystems(_id, entry) == true)
                 return;
-            if (SYSLOG_DecodeL3Event((SYSLOG_ID)(entry[6]), entry) == true)
+            if (SYSLOG_DecodeL3Event(_id, entry) == true)
                 return;
-            if (SYSLOG_DecodeL2Event((SYSLOG_ID)(entry[6]), entry) == true)
+            if (SYSLOG_DecodeL2Event(_id, entry) == true)
                 return;
-            if (SYSLOG_DecodeL1Event((SYSLOG_ID)(entry[6]), entry) == true)
+            if (SYSLOG_DecodeL1Event(_id, entry) == true)
                 return;
 
             // Fallback when no decoder claims the id, for example "Evento 3F", with the raw
@@ -311,12 +311,11 @@ namespace Dalderio.Libraries.DBConfiguration
             int inputs = (int)entry[14] | ((int)entry[15] << 8);
             // The field level is graded from the same 16-bit value as inputs: under 5 is poor, 5-9
             // is sufficient, 10 or more is good.
-            int inputs2 = (int)entry[14] | ((int)entry[15] << 8);
-            string FLVL = "Scarso";
-            if (inputs2 >= 0x0005 && inputs2 < 0x000A)
-                FLVL = "Sufficiente";
-            else if (inputs2 >= 0x000A)
-                FLVL = "Buono";
+            string fieldLevel = "Scarso";
+            if (inputs >= 0x0005 && inputs < 0x000A)
+                fieldLevel = "Sufficiente";
+            else if (inputs >= 0x000A)
+                fieldLevel = "Buono";
 
             switch (Id)
             {
@@ -340,7 +339,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     back = Color.Orange;
                     _eventDataList.Add(string.Format("{0} : {1}", "Periferica    ", pollN.ToString()));
                     _eventDataList.Add(string.Format("{0} : {1}", "Tentativi     ", attCount.ToString()));
-                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", FLVL.ToString()));
+                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", fieldLevel));
                     break;
                 case SYSLOG_ID.MSG_LOG_L2_SPONT_NOREPLY:
                     _eventType = "SPONTANEA";
@@ -360,7 +359,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     _eventData = "PER. " + pollN;
                     back = Color.LightGreen;
                     _eventDataList.Add(string.Format("{0} : {1}", "Periferica    ", pollN.ToString()));
-                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", FLVL.ToString()));
+                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", fieldLevel));
                     break;
                 case SYSLOG_ID.MSG_LOG_L2_REQ_INPUTS_RSP:
                     _eventType = "STATO";
@@ -380,7 +379,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     _eventData = "PER. " + pollN;
                     back = Color.Yellow;
                     _eventDataList.Add(string.Format("{0} : {1}", "Periferica    ", pollN.ToString()));
-                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", FLVL.ToString()));
+                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", fieldLevel));
                     break;
                 case SYSLOG_ID.MSG_LOG_L2_REQ_OUTPUTS_RSP:
                     _eventType = "STATO";
@@ -396,7 +395,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     _eventData = "PER. " + pollN;
                     back = Color.Yellow;
                     _eventDataList.Add(string.Format("{0} : {1}", "Periferica    ", pollN.ToString()));
-                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", FLVL.ToString()));
+                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", fieldLevel));
                     break;
                 case SYSLOG_ID.MSG_LOG_L2_SET_OUTPUTS_RSP:
                     _eventType = "ATTIVA";
@@ -421,7 +420,7 @@ namespace Dalderio.Libraries.DBConfiguration
                     back = Color.LightPink;
                     _eventDataList.Add(string.Format("{0} : {1}", "Periferica    ", pollN.ToString()));
                     _eventDataList.Add(string.Format("{0} : {1}", "Protocollo    ", ProtocolToString((byte)proto)));
-                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", FLVL.ToString()));
+                    _eventDataList.Add(string.Format("{0} : {1}", "Livello Campo ", fieldLevel));
                     break;
 
                 case SYSLOG_ID.MSG_LOG_L2_REQUEST_UNKNOWN:
@@ -592,7 +591,7 @@ namespace Dalderio.Libraries.DBConfiguration
         /// </summary>
         private string outToString(int outputs, int protocol)
         {
-            string inp = "USCITE ";
+            string outp = "USCITE ";
             int maxOutput = 8;
 
             switch ((DalderioProtocol)protocol)
@@ -609,12 +608,12 @@ namespace Dalderio.Libraries.DBConfiguration
             for (int i = 0; i < maxOutput; ++i)
             {
                 if ((outputs & (1 << i)) == (1 << i))
-                    inp += "A";
+                    outp += "A";
                 else
-                    inp += "-";
+                    outp += "-";
             }
 
-            return inp;
+            return outp;
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace Dalderio.Libraries.DBConfiguration
             this._Protections = new DBC_Protections(this);
         }
 
-        public bool SaveNetworksDataAAAAAAAAAA(DBC_Net net, string filename)
+        public bool SaveNetData(DBC_Net net, string filename)
         {
             bool result = true;
             MemoryStream streamMem = new MemoryStream();
