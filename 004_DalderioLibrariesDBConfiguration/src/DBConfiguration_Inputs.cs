@@ -210,7 +210,7 @@ namespace Dalderio.Libraries.DBConfiguration
       FW_flag |= (ushort)(ZoneB ? 0x02 : 0x00);
       FW_flag |= (ushort)(ZoneA ? 0x01 : 0x00);
 
-      msg[iMsg++] = 0x31; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.Flag;
       msg[iMsg++] = (byte)Id;              // flag_index
       msg[iMsg++] = (byte)Type;            // type
       msg[iMsg++] = (byte)IOLine;
@@ -230,7 +230,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x31; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.Flag;
       msg[iMsg++] = (byte)Id;
       return msg;
     }
@@ -340,7 +340,7 @@ namespace Dalderio.Libraries.DBConfiguration
       if (Outputs != 0)
         FW_output = (uint)Math.Pow(2, Outputs - 1);
 
-      msg[iMsg++] = 0x30; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.Input;
       msg[iMsg++] = (byte)Id;
       FW_InputType FW_input = FW_InputType.I_UNUSED;
       switch (Type)
@@ -427,7 +427,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x30; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.Input;
       msg[iMsg++] = (byte)Id;
       return msg;
     }

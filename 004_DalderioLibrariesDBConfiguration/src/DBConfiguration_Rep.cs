@@ -174,7 +174,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[6];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x20; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeMono;
       msg[iMsg++] = 0x00;
       msg[iMsg++] = (byte)(RepCode & 0xFF);
       msg[iMsg++] = (byte)((RepCode & 0xFF00) >> 8);
@@ -188,7 +188,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x20; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeMono;
       msg[iMsg++] = 0x00;
       return msg;
     }
@@ -249,7 +249,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[10];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x23; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RepRange;
       msg[iMsg++] = (byte)Id;
       msg[iMsg++] = (byte)(Minimum & 0xFF);
       msg[iMsg++] = (byte)((Minimum & 0xFF00) >> 8);
@@ -267,7 +267,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x23; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RepRange;
       msg[iMsg++] = (byte)Id;
       return msg;
     }
@@ -343,7 +343,7 @@ namespace Dalderio.Libraries.DBConfiguration
       Minimum = 0x01;
       Maximum = 0xffffff;
 
-      msg[iMsg++] = 0x20; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeMono;
       msg[iMsg++] = (byte)Id;
       msg[iMsg++] = (byte)(Minimum & 0xFF);
       msg[iMsg++] = (byte)((Minimum & 0xFF00) >> 8);
@@ -361,7 +361,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x20; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeMono;
       msg[iMsg++] = (byte)Id;
       return msg;
     }
@@ -436,7 +436,7 @@ namespace Dalderio.Libraries.DBConfiguration
         Maximum = 0x00;
       }
 
-      msg[iMsg++] = 0x21; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeBidi;
       msg[iMsg++] = (byte)Id;
       msg[iMsg++] = (byte)(Minimum & 0xFF);
       msg[iMsg++] = (byte)((Minimum & 0xFF00) >> 8);
@@ -454,7 +454,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x21; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeBidi;
       msg[iMsg++] = (byte)Id;
       return msg;
     }
@@ -547,7 +547,7 @@ namespace Dalderio.Libraries.DBConfiguration
         InputLine = 0;
       }
 
-      msg[iMsg++] = 0x22; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeStrip;
       msg[iMsg++] = (byte)Id;
       if (Enabled)
       {
@@ -587,7 +587,7 @@ namespace Dalderio.Libraries.DBConfiguration
       byte[] msg = new byte[2];
       int iMsg = 0;
 
-      msg[iMsg++] = 0x22; // ID msg
+      msg[iMsg++] = (byte)DatabaseSectionId.RangeStrip;
       msg[iMsg++] = (byte)Id;
       return msg;
     }
