@@ -71,8 +71,7 @@ namespace Dalderio.Libraries.IOCommands
         if (Enum.IsDefined(typeof(DeviceRemoteIdentifier), drt))
         {
           // Returns the position in the enum's value list, not the numeric value.
-          int index = Array.IndexOf(Enum.GetValues(typeof(DeviceRemoteIdentifier)), drt);
-          return index;
+          return Array.IndexOf(Enum.GetValues(typeof(DeviceRemoteIdentifier)), drt);
         }
         else
           return -1;
@@ -90,14 +89,14 @@ namespace Dalderio.Libraries.IOCommands
       {
         if (Enum.IsDefined(typeof(DeviceRemoteIdentifier), drt))
         {
-          return (DeviceRemoteIdentifier)value;
+          return drt;
         }
         else
-          return (DeviceRemoteIdentifier)65535;
+          return DeviceRemoteIdentifier.UNSUPPORTED_REMOTE;
       }
       catch
       {
-        return (DeviceRemoteIdentifier)65535;
+        return DeviceRemoteIdentifier.UNSUPPORTED_REMOTE;
       }
     }
 
