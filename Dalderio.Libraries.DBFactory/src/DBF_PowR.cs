@@ -6,7 +6,7 @@ using Dalderio.Libraries.Common;
 namespace Dalderio.Libraries.DBFactory
 {
     /// <summary>
-    /// Calibration table of 11 per-power-level sections; each section carries its own index as the
+    /// Calibration table of 11 power-level sections; each section carries its own index as the
     /// second byte of every message.
     /// </summary>
     [Serializable]
